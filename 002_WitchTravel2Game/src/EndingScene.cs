@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Media;
 using WitchTravel2.Resource;
+using TextWriter = WitchTravel2.Resource.TextWriter;
 
 namespace WitchTravel2.Game
 {

@@ -121,7 +121,7 @@ namespace WitchTravel2.Game
 				//クリッピング処理
 				if( !( 
 					( clipRect.Y >= y ) ||
-					( clipRect.Height <= y )
+					( clipRect.Bottom <= y )
 					) )
 				{
 					d.Draw( dc, new Point() );

@@ -2,8 +2,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using InputState = WitchTravel2.Game.MapObjectState.Player.InputState;
-using Key = WitchTravel2.Game.GameInput.ControlKey.KeyCode;
 using System.Media;
 using WitchTravel2.Config;
 

@@ -1,4 +1,5 @@
 using WitchTravel2.Resource;
+using TextWriter = WitchTravel2.Resource.TextWriter;
 using System.Windows;
 
 using System.IO;

@@ -5,8 +5,8 @@ using System.Windows.Media.Imaging;
 using WitchTravel2.Resource;
 using Rect = System.Windows.Rect;
 using Point = System.Windows.Point;
-using WitchTravel2.MapObjectState;
-using WitchTravel2.AttackObjectState;
+using static WitchTravel2.Game.MapObjectState;
+using static WitchTravel2.Game.AttackObjectState;
 
 namespace WitchTravel2.Game
 {

@@ -386,7 +386,7 @@ namespace WitchTravel2.Game
 				// (0) or right edge (area width). It changes MoveX only, not the position.
 				if (chara.X + chara.MoveX <= nLeftLimit)
 				{
-					chara.MoveX = nLeftLimit - r.Left;
+					chara.MoveX = nLeftLimit - chara.Rect.Left;
 				}
 				else if (chara.X + chara.MoveX + chara.Rect.Width >= nRightLimit)
 				{
@@ -3043,7 +3043,7 @@ namespace WitchTravel2.Game
 							int boomerangID = EquipData.Shot[0];
 
 							//ブーメランは消えない！！
-							if (bullet.DataID == 12 - boomerangID || bullet.DataID == 16)
+							if (bullet.DataID == 12 - boomerangID || bullet.DataID == 16 - boomerangID)
 							{
 								// These shot kinds are not consumed when blocked by a guard.
 								isNoRemove = true;

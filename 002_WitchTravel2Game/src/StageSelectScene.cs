@@ -4,9 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using WitchTravel2.Resource;
-using ColorConsts = WitchTravel2.Resource.ConstsObject.TextColor;
-using EquipData = WitchTravel2.Resource.AllStatus.EquipmentStatus;
-using ItemKind = WitchTravel2.Resource.AllStatus.ItemStatus.ItemKind;
 using System.Collections.ObjectModel;
 
 namespace WitchTravel2.Game
@@ -26,13 +23,13 @@ namespace WitchTravel2.Game
 		private static bool selectRightMenu;
 
 		internal StageSelectScene()
-			: base(MenuState.StageSelectMenu)
+			: base(StageSelectNum)
 		{
 			// The level list must be built first, since the stage list reads the selected level to
 			// pick which stages to show.
 			levelMenu = CreateLevelMenu();
 			stageMenu = CreateStageMenu();
-			BGMPlayer.Instance.Play((int)BGMPlayer.SoundNum.Stage);
+			BGMPlayer.Instance.Play((int)BGMPlayer.BGMList.StageSelect);
 		}
 
 		//画面描画処理
