@@ -16,6 +16,9 @@ namespace WitchTravel2.Tests
 				config.WindowSizePercent = 1.5;
 				config.IsSoundPlay = true;
 				config.BombShotKey = Key.Space;
+				// config.txt が無いうちは、読み込んでも今の値のまま。
+				config.Load();
+				Assert.Equal(1.5, config.WindowSizePercent);
 				config.Save();
 
 				config.Reset();

@@ -21,6 +21,14 @@ namespace WitchTravel2.Tests
 		}
 
 		[Fact]
+		public void CreateRangeHoldsBothEndsAndRejectsAReversedRange()
+		{
+			Assert.Equal(new[] { 3, 4, 5 }, ResourceLoader.CreateRange(3, 5));
+			Assert.Equal(new[] { 36 }, StageSelectData.StageList.Level7Stage);
+			Assert.Throws<ArgumentException>(() => ResourceLoader.CreateRange(5, 3));
+		}
+
+		[Fact]
 		public void EveryImageRowNamesAPngInTheOutput()
 		{
 			int rows = 0;

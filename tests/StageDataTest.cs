@@ -47,15 +47,15 @@ namespace WitchTravel2.Tests
 			"<layer name=\"背景\"><data encoding=\"csv\">{1}</data></layer>" +
 			"<objectgroup name=\"{2}\"><object x=\"0\" y=\"380\" width=\"800\" height=\"20\"/></objectgroup>" +
 			"<objectgroup name=\"オブジェ\"><object name=\"player\" type=\"0\" x=\"20\" y=\"360\"/>" +
-			"<object name=\"{3}\" type=\"3\" x=\"300\" y=\"360\"><properties><property name=\"dir\" value=\"{4}\"/></properties></object>" +
+			"<object name=\"{3}\" type=\"{5}\" x=\"300\" y=\"360\"><properties><property name=\"dir\" value=\"{4}\"/></properties></object>" +
 			"</objectgroup></map>";
 
-		private static StageData LoadCustom(int width = 40, string wallLayer = "壁", string name = "enemy", string dir = "right")
+		private static StageData LoadCustom(int width = 40, string wallLayer = "壁", string name = "enemy", string dir = "right", string type = "3")
 		{
 			Directory.CreateDirectory("外部リソース/マップデータ");
 			File.WriteAllText("外部リソース/マップデータ/8-3.csv", "\ufeffエリア,BGM,明るさ,ファイル名\n0,7,false,試し\n");
 			var back = string.Join(",", Enumerable.Repeat("1", width * 20));
-			File.WriteAllText("外部リソース/マップデータ/試し.tmx", string.Format(map, width, back, wallLayer, name, dir));
+			File.WriteAllText("外部リソース/マップデータ/試し.tmx", string.Format(map, width, back, wallLayer, name, dir, type));
 			return new StageData(8, 3);
 		}
 
@@ -83,11 +83,12 @@ namespace WitchTravel2.Tests
 		[InlineData(40, "床", "enemy", "right")]
 		[InlineData(40, "壁", "boss", "right")]
 		[InlineData(40, "壁", "trap", "up")]
-		public void BadCustomMapThrowsXmlException(int width, string wallLayer, string name, string dir)
+		[InlineData(40, "壁", "item", "right", "a")]
+		public void BadCustomMapThrowsXmlException(int width, string wallLayer, string name, string dir, string type = "3")
 		{
 			using (new TempFolder())
 			{
-				Assert.Throws<XmlException>(() => LoadCustom(width, wallLayer, name, dir));
+				Assert.Throws<XmlException>(() => LoadCustom(width, wallLayer, name, dir, type));
 			}
 		}
 	}
