@@ -379,8 +379,6 @@ namespace WitchTravel2.Game
 			{
 				int nLeftLimit = 0; //左端の移動制限。
 				double nRightLimit = Top.scene.AreaLayer.Width; //右端の移動制限。
-				//キャラの座標＋キャラの移動を＋したもの。
-				Rect r = GetMoveRect(chara);
 
 				// This clamps the horizontal step so the character stops at the map's left edge
 				// (0) or right edge (area width). It changes MoveX only, not the position.
