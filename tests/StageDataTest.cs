@@ -75,6 +75,13 @@ namespace WitchTravel2.Tests
 				Assert.Equal(380, area.MapObjectData.Wall.Single().Y);
 				Assert.Equal(Sprite.SpriteDirection.Right, area.MapObjectData.EnemyPoint.Single().Direction);
 				Assert.Equal(3, area.MapObjectData.EnemyPoint.Single().ID);
+
+				// 読むだけなので、ほかで読み取り専用に開かれていても読める。
+				using (File.Open("外部リソース/マップデータ/8-3.csv", FileMode.Open, FileAccess.Read, FileShare.Read))
+				using (File.Open("外部リソース/マップデータ/試し.tmx", FileMode.Open, FileAccess.Read, FileShare.Read))
+				{
+					Assert.Single(new StageData(8, 3).AreaDataList);
+				}
 			}
 		}
 

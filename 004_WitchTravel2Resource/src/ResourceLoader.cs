@@ -130,7 +130,7 @@ namespace WitchTravel2.Resource
             var path = GetExternResourcePath(mapDataDirectory, fileName + ".tmx");
             // FileMode.Open throws if the file does not exist. The caller owns the returned stream
             // and must dispose it.
-            return File.Open(path, FileMode.Open);
+            return File.OpenRead(path);
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace WitchTravel2.Resource
                 path = GetExternResourcePath(directory, dataName + ".csv");
                 // A missing external file throws here, whereas a missing embedded resource yields
                 // null.
-                return new System.IO.FileStream(path, System.IO.FileMode.Open);
+                return new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             }
         }
 

@@ -11,7 +11,8 @@ namespace WitchTravel2.Resource
     public sealed class Sprite
     {
         /// <summary>
-        /// geometry and scale are reused and overwritten on every Draw.
+        /// geometry and scale are reused and overwritten on every Draw, which pushes frozen copies
+        /// of them, so each draw keeps its own clip and flip centre.
         /// </summary>
         private readonly BitmapResource resource;
         private readonly RectangleGeometry geometry;
@@ -135,8 +136,8 @@ namespace WitchTravel2.Resource
 
                 // Each Push is matched by a Pop below. The opacity mask is popped inside its
                 // branch, leaving the transform and the clip.
-                dc.PushClip(geo);
-                dc.PushTransform(scale);
+                dc.PushClip((Geometry)geo.GetAsFrozen());
+                dc.PushTransform((Transform)scale.GetAsFrozen());
 
                 if (IsMaskImage)
                 {
