@@ -16,7 +16,7 @@ namespace WitchTravel2.Tests
 		[InlineData("Boomerang", 9, 12)]
 		[InlineData("DoubleShot", 9, 14)]
 		[InlineData("MetalBoomerang", 9, 16)]
-		[InlineData("BombTotal", 50, 19)]
+		[InlineData("BombTotal", 49, 19)]
 		[InlineData("BombTotal", 99, 22)]
 		public void EachRuleOpensItsItemOnlyPastItsThreshold(string rule, int threshold, int index)
 		{

@@ -1,3 +1,4 @@
+using System.IO;
 using WitchTravel2.Game;
 using Xunit;
 
@@ -34,6 +35,12 @@ namespace WitchTravel2.Tests
 				Assert.Equal(3, PlayData.Instance.GetDefeatEnemiesTotal(32));
 				Assert.True(AchievementData.Instance.GetData(12));
 				Assert.True(AchievementData.Instance.GetData(9));
+
+				// 読むだけなので、ほかで読み取り専用に開かれていても続きから始められる。
+				using (File.Open("data.txt", FileMode.Open, FileAccess.Read, FileShare.Read))
+				{
+					Assert.True(SaveDataLoader.Load());
+				}
 			}
 			ResetAll();
 		}

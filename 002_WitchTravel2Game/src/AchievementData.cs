@@ -137,9 +137,9 @@ namespace WitchTravel2.Game
         {
             PlayData playData = PlayData.Instance;
 
-            // Strictly greater than 50, so this needs 51 bomb kills, unlike the one-less
+            // Strictly greater than 49, so this needs 50 bomb kills, like the one-less
             // thresholds used elsewhere.
-            if (playData.DefeatEnemyInBombTotal > 50) data[19] = true;
+            if (playData.DefeatEnemyInBombTotal > 49) data[19] = true;
             if (playData.StageClearBombLimitZero == true) data[20] = true;
             // The bomb-only counterpart of the shot condition in UpdataShot: only the bomb count
             // may be nonzero.

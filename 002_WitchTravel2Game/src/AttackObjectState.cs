@@ -174,7 +174,7 @@ namespace WitchTravel2.Game
 					ChangeExplosion();
 					IsExplosion = true;
 				}
-				else new InvalidOperationException( "Explosion関数が二度呼び出されました" );
+				else throw new InvalidOperationException( "Explosion関数が二度呼び出されました" );
 			}
 
 			void ChangeExplosion()

@@ -395,7 +395,7 @@ namespace WitchTravel2.Game
                                     sprite[i].Location.X = Rect.X + (i * 20);
                                     break;
                                 case Sprite.SpriteDirection.Right:
-                                    sprite[i].Location.X = Rect.X - (i * 20);
+                                    sprite[i].Location.X = Rect.X + ((sprite.Length - 1 - i) * 20);
                                     break;
                             }
                             sprite[i].Location.Y = Rect.Y;

@@ -14,7 +14,7 @@ namespace WitchTravel2.Game
 		{
 			if (File.Exists(fileName))
 			{
-				using (var fs = new FileStream(fileName, FileMode.Open))
+				using (var fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 				using (var sr = new StreamReader(fs))
 				{
 					// The three sections are read in the same order Save writes them, from one

@@ -585,7 +585,7 @@ namespace WitchTravel2.Game
             {
                 var vx = 0;
                 var vxx = AreaLayer.Width - 400;
-                if (play.X < vx)
+                if (play.X < 200)
                 {
                     ViewPoint.X = vx * -1;
                 }
@@ -611,7 +611,7 @@ namespace WitchTravel2.Game
             {
                 var vy = 0;
                 var vyy = AreaLayer.Height - 400;
-                if (play.Y < vy)
+                if (play.Y < 200)
                 {
                     ViewPoint.Y = vy * -1;
                 }

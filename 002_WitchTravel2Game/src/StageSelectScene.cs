@@ -178,8 +178,8 @@ namespace WitchTravel2.Game
 					selectRightMenu = !selectRightMenu;
 				}
 			}
-			// Runs every frame, so the wait counts down below zero as well; movement is accepted
-			// only on the frame it equals exactly zero.
+			// Runs every frame; the MoveKeyWait setter of SelectSceneBase keeps it from going
+			// below 0, so movement is accepted again once the wait has run out.
 			MoveKeyWait--;
 		}
 		private void ChangeSelectMenuColor()
