@@ -82,7 +82,7 @@ namespace WitchTravel2.Config {
 		internal void Reset() {
 			// A factor, not a percent: 1.0 is 100% and equals WindowSizePercentList.Small, and
 			// Medium 1.5 gives 150%. The keys below equal UseKeyList.
-			this.WindowSizePercent = 1.0;
+			this.WindowSizePercent = WindowSizePercentList.Small;
 			this.IsSoundPlay = false;
 			this.UpKey = Key.Up;
 			this.DownKey = Key.Down;

@@ -35,17 +35,17 @@ namespace WitchTravel2.Config {
 
             // Only the exact values 1.0, 1.5 and 2.0 check a button; any other value leaves all
             // three unchecked.
-            if (config.WindowSizePercent == 1.0) {
+            if (config.WindowSizePercent == ConfigData.WindowSizePercentList.Small) {
                 SmallButton.IsChecked = true;
                 return;
             }
 
-            if (config.WindowSizePercent == 1.5) {
+            if (config.WindowSizePercent == ConfigData.WindowSizePercentList.Medium) {
                 MediumButton.IsChecked = true;
                 return;
             }
 
-            if (config.WindowSizePercent == 2.0) {
+            if (config.WindowSizePercent == ConfigData.WindowSizePercentList.Big) {
                 BigButton.IsChecked = true;
                 return;
             }
@@ -93,13 +93,13 @@ namespace WitchTravel2.Config {
 
             // With no button checked, WindowSizePercent keeps its current value.
             if (SmallButton.IsChecked == true) {
-                config.WindowSizePercent = 1.0;
+                config.WindowSizePercent = ConfigData.WindowSizePercentList.Small;
             }
             else if (MediumButton.IsChecked == true) {
-                config.WindowSizePercent = 1.5;
+                config.WindowSizePercent = ConfigData.WindowSizePercentList.Medium;
             }
             else if (BigButton.IsChecked == true) {
-                config.WindowSizePercent = 2.0;
+                config.WindowSizePercent = ConfigData.WindowSizePercentList.Big;
             }
 
             config.IsSoundPlay = BgmCheck.IsChecked.Value;

@@ -112,7 +112,7 @@ namespace WitchTravel2.MapDesign
                         return;
                     // Every item shares image resource 92, and the list index picks which frame of
                     // it is drawn, so item order must match the frame order in that image.
-                    this.ShowImage(92, i, ItemData.Array[i].Message);
+                    this.ShowImage(BitmapResource.List.ItemIcon, i, ItemData.Array[i].Message);
                 };
             this.InitDataListBox(array, itemList, i => array[i].Name);
         }

@@ -160,7 +160,7 @@ namespace WitchTravel2.Resource
             var asm = assembly;
             // Only level 8 is read from the external directory. Every other number reads the
             // embedded resource.
-            if (levelNum != 8)
+            if (levelNum != StageSelectData.LevelList.CustomLevel)
             {
                 path = GetEmbedResourcePath(directory, dataName + ".csv");
                 return asm.GetManifestResourceStream(path);

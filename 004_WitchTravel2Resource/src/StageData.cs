@@ -233,7 +233,7 @@ namespace WitchTravel2.Resource
                 XmlDocument document = new XmlDocument();
                 // Level number 8 is the custom level and reads its file through the custom loader.
                 // Every other level reads embedded data.
-                if (levelNum != 8)
+                if (levelNum != StageSelectData.LevelList.CustomLevel)
                 {
                     using (var stream = ResourceLoader.MapAreaEmbedDataLoad(fileName))
                     {
@@ -990,32 +990,32 @@ namespace WitchTravel2.Resource
             // Level numbers are 0-based while the list names are 1-based: level 0 uses
             // Level1Stage, and level 7 uses Level8Stage. Level 8 is the custom level and has no
             // stage list.
-            if (levelNum != 8)
+            if (levelNum != StageSelectData.LevelList.CustomLevel)
             {
                 switch (levelNum)
                 {
-                    case 0:
+                    case StageSelectData.LevelList.Level1:
                         list = StageSelectData.StageList.Level1Stage;
                         break;
-                    case 1:
+                    case StageSelectData.LevelList.Level2:
                         list = StageSelectData.StageList.Level2Stage;
                         break;
-                    case 2:
+                    case StageSelectData.LevelList.Level3:
                         list = StageSelectData.StageList.Level3Stage;
                         break;
-                    case 3:
+                    case StageSelectData.LevelList.Level4:
                         list = StageSelectData.StageList.Level4Stage;
                         break;
-                    case 4:
+                    case StageSelectData.LevelList.Level5:
                         list = StageSelectData.StageList.Level5Stage;
                         break;
-                    case 5:
+                    case StageSelectData.LevelList.Level6:
                         list = StageSelectData.StageList.Level6Stage;
                         break;
-                    case 6:
+                    case StageSelectData.LevelList.Level7:
                         list = StageSelectData.StageList.Level7Stage;
                         break;
-                    case 7:
+                    case StageSelectData.LevelList.Level8:
                         list = StageSelectData.StageList.Level8Stage;
                         break;
                 }
