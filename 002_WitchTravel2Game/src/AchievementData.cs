@@ -1,4 +1,5 @@
 using System.IO;
+using WitchTravel2.Resource;
 
 namespace WitchTravel2.Game
 {
@@ -22,7 +23,7 @@ namespace WitchTravel2.Game
         /// Indices 0-9 are weapons, 10-17 shots and 18-23 bombs; Load and Save rely on this fixed
         /// length of 24 entries.
         /// </summary>
-        private readonly bool[] data = new bool[24];
+        private readonly bool[] data = new bool[EquipData.Count];
 
         #region method
 
@@ -44,9 +45,9 @@ namespace WitchTravel2.Game
                 // category always has one item to equip.
                 switch (index)
                 {
-                    case 0:
-                    case 10:
-                    case 18:
+                    case normalWeapon:
+                    case normalShot:
+                    case normalBomb:
                         flag = true;
                         break;
                     default:
@@ -104,33 +105,33 @@ namespace WitchTravel2.Game
         {
             // Thresholds use a strict "greater than", so the second argument is one less than the
             // count needed: 00 unlocks after 1 stage clear, 09 after 10.
-            this.UpdataStageClear(1, 00);
-            this.UpdataStageClear(2, 09);
-            this.UpdataStageClear(3, 19);
-            this.UpdataStageClear(4, 49);
-            this.UpdataStageClear(5, 99);
+            this.UpdataStageClear(EquipData.List.Sword, 00);
+            this.UpdataStageClear(EquipData.List.LongSword, 09);
+            this.UpdataStageClear(EquipData.List.SpinCutter, 19);
+            this.UpdataStageClear(EquipData.List.BarrierSword, 49);
+            this.UpdataStageClear(EquipData.List.SlashKnife, 99);
             // Unlocks the weapon at index 6 once GetDefeatEnemiesTotal(17) exceeds 49, that is
             // from 50 kills onward.
-            this.UpdataDefeatEnemiesTotal(6, 17, 49);
-            this.UpdataDefeatEnemiesTotal(7, 24, 49);
-            this.UpdataDefeatEnemiesTotal(8, 12, 49);
+            this.UpdataDefeatEnemiesTotal(EquipData.List.HolySword, EnemyData.List.Zombie, 49);
+            this.UpdataDefeatEnemiesTotal(EquipData.List.FireSword, EnemyData.List.MetalGuardian, 49);
+            this.UpdataDefeatEnemiesTotal(EquipData.List.Hammer, EnemyData.List.LadyKnight, 49);
             // A threshold of 00 means a single kill unlocks this weapon.
-            this.UpdataDefeatEnemiesTotal(9, 32, 00);
+            this.UpdataDefeatEnemiesTotal(EquipData.List.DragonSlayer, EnemyData.List.BossDemon, 00);
         }
 
         private void UpdataShot()
         {
             PlayData playData = PlayData.Instance;
 
-            if (playData.DefeatEnemyInShotTotal > 9) data[11] = true;
-            if (playData.DefeatEnemyInBoomerang > 9) data[12] = true;
-            if (playData.DefeatEnemyInShotTotal > 49) data[13] = true;
-            if (playData.DefeatEnemyInDoubleShot > 9) data[14] = true;
+            if (playData.DefeatEnemyInShotTotal > 9) data[EquipData.List.Boomerang] = true;
+            if (playData.DefeatEnemyInBoomerang > 9) data[EquipData.List.MetalBoomerang] = true;
+            if (playData.DefeatEnemyInShotTotal > 49) data[EquipData.List.DoubleShot] = true;
+            if (playData.DefeatEnemyInDoubleShot > 9) data[EquipData.List.TripleShot] = true;
             // Needs a stage cleared using shots only, with no weapon or bomb use counted.
             if (playData.StageClearInUseWeaponCount == 0 && playData.StageClearInUseShotCount > 0
-                && playData.StageClearInUseBombCount == 0) data[15] = true;
-            if (playData.DefeatEnemyInMetalBoomerang > 9) data[16] = true;
-            this.UpdataDefeatEnemiesTotal(17, 05, 49);
+                && playData.StageClearInUseBombCount == 0) data[EquipData.List.CrossShot] = true;
+            if (playData.DefeatEnemyInMetalBoomerang > 9) data[EquipData.List.KillerVoice] = true;
+            this.UpdataDefeatEnemiesTotal(EquipData.List.LaserBeam, EnemyData.List.NeedleRat, 49);
         }
 
         private void UpdataBomb()
@@ -139,15 +140,15 @@ namespace WitchTravel2.Game
 
             // Strictly greater than 49, so this needs 50 bomb kills, like the one-less
             // thresholds used elsewhere.
-            if (playData.DefeatEnemyInBombTotal > 49) data[19] = true;
-            if (playData.StageClearBombLimitZero == true) data[20] = true;
+            if (playData.DefeatEnemyInBombTotal > 49) data[EquipData.List.SwitchBomb] = true;
+            if (playData.StageClearBombLimitZero == true) data[EquipData.List.MiniBomb] = true;
             // The bomb-only counterpart of the shot condition in UpdataShot: only the bomb count
             // may be nonzero.
             if (playData.StageClearInUseWeaponCount == 0 && playData.StageClearInUseShotCount == 0
-                && playData.StageClearInUseBombCount > 0) data[21] = true;
-            this.UpdataDefeatBombTotal(22, 99);
+                && playData.StageClearInUseBombCount > 0) data[EquipData.List.Nitro] = true;
+            this.UpdataDefeatBombTotal(EquipData.List.BlackHole, 99);
             // 998 means 999 bomb kills are needed.
-            this.UpdataDefeatBombTotal(23, 998);
+            this.UpdataDefeatBombTotal(EquipData.List.ArsenalBazooka, 998);
         }
 
         private void UpdataDefeatBombTotal(int index, int defeatCount)

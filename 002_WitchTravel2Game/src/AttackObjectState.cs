@@ -140,7 +140,7 @@ namespace WitchTravel2.Game
 				{
 					// Only ID 23 forwards direction to its sprite. Other bombs just store the
 					// value.
-					if( DataID == 23 ) { base.Direction = value; }
+					if( DataID == EquipData.List.ArsenalBazooka ) { base.Direction = value; }
 					direction = value;
 				}
 			}
@@ -185,7 +185,7 @@ namespace WitchTravel2.Game
 				p.X -= 20;
 				p.Y -= 20;
 				// After this, DataID is an index into Explosions and no longer an equipment ID.
-				if( DataID == 22 ) { DataID = 1; }
+				if( DataID == EquipData.List.BlackHole ) { DataID = 1; }
 				else { DataID = 0; }
 				Sprite = new Sprite( BitmapResource.List.Explosions[DataID] );
 				Sprite.Location = p;

@@ -29,7 +29,7 @@ namespace WitchTravel2.Game
                 }
             }
             // Music starts when the scene is built, not when it is first drawn.
-            BGMPlayer.Instance.Play(2);
+            BGMPlayer.Instance.Play(BGMPlayer.BGMList.Ending);
         }
         private TextWriter CreateStoryText(int num, string text)
         {

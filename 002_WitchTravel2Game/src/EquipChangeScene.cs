@@ -75,17 +75,17 @@ namespace WitchTravel2.Game
         /// <summary>
         /// EquipChangeSceneのインスタンスを初期化します。
         /// </summary>
-        internal EquipChangeScene() : base(1)
+        internal EquipChangeScene() : base(EquipChangeNum)
         {
             // The order of this array must match the weaponType, shotType and bombType constants
             // used in the switches below.
             this.allSelectMenu = new Sprite[][]
             {
-                this.CreateSpriteMenu(EquipCategory.Weapon, 93, 30),
-                this.CreateSpriteMenu(EquipCategory.Shot, 94, 90),
-                this.CreateSpriteMenu(EquipCategory.Bomb, 95, 150)
+                this.CreateSpriteMenu(EquipCategory.Weapon, BitmapResource.List.WeaponEquipIcon, 30),
+                this.CreateSpriteMenu(EquipCategory.Shot, BitmapResource.List.ShotEquipIcon, 90),
+                this.CreateSpriteMenu(EquipCategory.Bomb, BitmapResource.List.BombEquipIcon, 150)
             };
-            this.cursor = new Sprite(99);
+            this.cursor = new Sprite(BitmapResource.List.Cursor);
             // The cursor is placed only after allSelectMenu exists, because its position is read
             // from the menu sprites.
             this.ChangeCursorLocation();
@@ -146,7 +146,7 @@ namespace WitchTravel2.Game
                 }
                 else
                 {
-                    s = new Sprite(98);
+                    s = new Sprite(BitmapResource.List.NoIcon);
                 }
                 // Rows are 30 pixels apart starting at y = 42, so entry 2 is drawn at y = 102.
                 s.Location = new Point(dx, 42 + i * 30);
@@ -276,13 +276,13 @@ namespace WitchTravel2.Game
                 if (this.CheckKeyPress(UseKey.UpKey) != KeyPressState.NoPress)
                 {
                     this.EquipSelectMenuNum -= 1;
-                    this.MoveKeyWait = 5;
+                    this.MoveKeyWait = MoveKeyWaitMax;
                     this.SetEquipNameMessageText();
                 }
                 else if (this.CheckKeyPress(UseKey.DownKey) != KeyPressState.NoPress)
                 {
                     this.EquipSelectMenuNum += 1;
-                    this.MoveKeyWait = 5;
+                    this.MoveKeyWait = MoveKeyWaitMax;
                     this.SetEquipNameMessageText();
                 }
                 else if (this.CheckKeyPress(UseKey.RightKey) != KeyPressState.NoPress)
@@ -291,14 +291,14 @@ namespace WitchTravel2.Game
                     // Resets the row to 0 after switching columns, because the new column may have
                     // fewer entries than the old row index.
                     this.EquipSelectMenuNum = 0;
-                    this.MoveKeyWait = 5;
+                    this.MoveKeyWait = MoveKeyWaitMax;
                     this.SetEquipNameMessageText();
                 }
                 else if (this.CheckKeyPress(UseKey.LeftKey) != KeyPressState.NoPress)
                 {
                     this.TypeSelectMenuNum -= 1;
                     this.EquipSelectMenuNum = 0;
-                    this.MoveKeyWait = 5;
+                    this.MoveKeyWait = MoveKeyWaitMax;
                     this.SetEquipNameMessageText();
                 }
             }

@@ -272,7 +272,7 @@ namespace WitchTravel2.Game
                 Vitality = VitalityMax;
                 // Enemy 8 is built from four stacked segments, with segment 1 as the weak point
                 // drawn with frame 1.
-                if (EnemyID == 8)
+                if (EnemyID == EnemyData.List.WormMan)
                 {
                     sprite = new Sprite[wormManHeightMulti];
                     weakNum = 1;
@@ -281,10 +281,10 @@ namespace WitchTravel2.Game
                 {
                     switch (EnemyID)
                     {
-                        case 6:
-                        case 12:
+                        case EnemyData.List.SpearMan:
+                        case EnemyData.List.LadyKnight:
                             IsWeaponVisible = true;
-                            Weapon = new Sprite(71);
+                            Weapon = new Sprite(BitmapResource.List.EnemyWeapon);
                             break;
                     }
                     sprite = new Sprite[1];
@@ -295,7 +295,7 @@ namespace WitchTravel2.Game
                     sprite[i] = new Sprite(BitmapResource.List.Enemies[enemyID]);
                     if (i == weakNum)
                     {
-                        if (enemyID == 8)
+                        if (enemyID == EnemyData.List.WormMan)
                         {
                             sprite[i].ShowNumber = 1;
                         }
@@ -316,15 +316,15 @@ namespace WitchTravel2.Game
                     DefeatCountPlus();
                     switch (EnemyID)
                     {
-                        case 0: ShowNumber = 2; break;//やりムレッツ
-                        case 1: ShowNumber = 2; break;//パンクロシャークン
-                        case 2: ShowNumber = 2; break;//ムレスペアプレーン
-                        case 3: ShowNumber = 2; break;//ムレルモス
-                        case 4: ShowNumber = 2; break;//かになまこ
-                        case 5: ShowNumber = 2; break;//マグマグマン
-                        case 6: ShowNumber = 2; break;//きりきりまい
-                        case 7: ShowNumber = 4; break;//ビッグクラブ
-                        case 8://ものかわみみず
+                        case EnemyData.List.Jumper: ShowNumber = 2; break;//やりムレッツ
+                        case EnemyData.List.Rat: ShowNumber = 2; break;//パンクロシャークン
+                        case EnemyData.List.FatCat: ShowNumber = 2; break;//ムレスペアプレーン
+                        case EnemyData.List.Orc: ShowNumber = 2; break;//ムレルモス
+                        case EnemyData.List.Bird: ShowNumber = 2; break;//かになまこ
+                        case EnemyData.List.NeedleRat: ShowNumber = 2; break;//マグマグマン
+                        case EnemyData.List.SpearMan: ShowNumber = 2; break;//きりきりまい
+                        case EnemyData.List.Slime: ShowNumber = 4; break;//ビッグクラブ
+                        case EnemyData.List.WormMan://ものかわみみず
                             for (int i = 0; i < sprite.Length; i++)
                             {
                                 switch (sprite[i].ShowNumber)
@@ -337,31 +337,31 @@ namespace WitchTravel2.Game
                             // 80 by 20 to match four 20-pixel pieces laid side by side.
                             Size = new Size(80, 20);
                             break;
-                        case 9: ShowNumber = 3; break;//ブーメランマン
-                        case 10: ShowNumber = 3; break;//クラッキー
-                        case 11: ShowNumber = 3; break;//ラリモーツ
-                        case 12: ShowNumber = 2; break;//さばくん
-                        case 13: ShowNumber = 3; break;//パンチャーキング
-                        case 14: ShowNumber = 3; break;//メタルガードマン
-                        case 15: ShowNumber = 4; break;//ビッグエレファント
+                        case EnemyData.List.Maid: ShowNumber = 3; break;//ブーメランマン
+                        case EnemyData.List.BlueDragon: ShowNumber = 3; break;//クラッキー
+                        case EnemyData.List.SwordWoman: ShowNumber = 3; break;//ラリモーツ
+                        case EnemyData.List.LadyKnight: ShowNumber = 2; break;//さばくん
+                        case EnemyData.List.DashGirl: ShowNumber = 3; break;//パンチャーキング
+                        case EnemyData.List.MiniGirl: ShowNumber = 3; break;//メタルガードマン
+                        case EnemyData.List.RuinGirls: ShowNumber = 4; break;//ビッグエレファント
                         // -1 is assigned as the frame number for this enemy; 24 has no case and
                         // keeps its current frame.
-                        case 16: ShowNumber = -1; break;//ゼロクラウニス
-                        case 17: ShowNumber = 2; break;//マッキー
-                        case 18: ShowNumber = 3; break;//ブランキー
-                        case 19: ShowNumber = 1; break;//スウィートチャネルティ
-                        case 20: ShowNumber = 3; break;//ダブルクラウン
-                        case 21: ShowNumber = 3; break;//シャドウマン
-                        case 22: ShowNumber = 2; break;//キャットルンバ
-                        case 23: ShowNumber = 2; break;//トムプソン
-                        case 25: ShowNumber = 2; break;//バジリス
-                        case 26: ShowNumber = 2; break;//ダークグレムリン
-                        case 27: ShowNumber = 2; break;//プランター
-                        case 28: ShowNumber = 3; break;//ファイアーバルカン
-                        case 29: ShowNumber = 2; break;//ブラックキー
-                        case 30: ShowNumber = 3; break;//デーモンチャネルティ
-                        case 31: ShowNumber = 2; break;//クイーンクラウニス
-                        case 32: ShowNumber = 3; break;//ナイトメアガーディアン
+                        case EnemyData.List.BomberMan: ShowNumber = -1; break;//ゼロクラウニス
+                        case EnemyData.List.Zombie: ShowNumber = 2; break;//マッキー
+                        case EnemyData.List.Banshee: ShowNumber = 3; break;//ブランキー
+                        case EnemyData.List.FireSourl: ShowNumber = 1; break;//スウィートチャネルティ
+                        case EnemyData.List.Vomiter: ShowNumber = 3; break;//ダブルクラウン
+                        case EnemyData.List.Stoker: ShowNumber = 3; break;//シャドウマン
+                        case EnemyData.List.WheelMan: ShowNumber = 2; break;//キャットルンバ
+                        case EnemyData.List.Gunner: ShowNumber = 2; break;//トムプソン
+                        case EnemyData.List.Golem: ShowNumber = 2; break;//バジリス
+                        case EnemyData.List.BossJumper: ShowNumber = 2; break;//ダークグレムリン
+                        case EnemyData.List.BossCanon: ShowNumber = 2; break;//プランター
+                        case EnemyData.List.BossShield: ShowNumber = 3; break;//ファイアーバルカン
+                        case EnemyData.List.BossSwordWoman: ShowNumber = 2; break;//ブラックキー
+                        case EnemyData.List.BossRuinRobot: ShowNumber = 3; break;//デーモンチャネルティ
+                        case EnemyData.List.BossDropHammer: ShowNumber = 2; break;//クイーンクラウニス
+                        case EnemyData.List.BossDemon: ShowNumber = 3; break;//ナイトメアガーディアン
                     }
                 }
             }
@@ -373,7 +373,7 @@ namespace WitchTravel2.Game
             }
             internal override void Draw(DrawingContext dc, Point offset)
             {
-                if (EnemyID == 8)
+                if (EnemyID == EnemyData.List.WormMan)
                 {
                     if (!IsDead)
                     {
@@ -500,7 +500,7 @@ namespace WitchTravel2.Game
                 {
                     int max = bombLimitMax;
                     // With bomb 20 the cap rises by half: 10 + 5 = 15.
-                    if (BombID == 20) max += max / 2;
+                    if (BombID == EquipData.List.MiniBomb) max += max / 2;
                     bombLimit = SetLimit(value, max);
                 }
             }
@@ -525,8 +525,8 @@ namespace WitchTravel2.Game
                 }
                 set
                 {
-                    if (value < 0) value = 0;
-                    else if (value > 10) value = 10;
+                    if (value < lifeCountMin) value = lifeCountMin;
+                    else if (value > lifeCountMax) value = lifeCountMax;
                     lifeCount = value;
                 }
             }
@@ -535,7 +535,7 @@ namespace WitchTravel2.Game
                 // Player HP uses the same maximum as the life count, 10.
                 VitalityMax = lifeCountMax;
                 sprite = new Sprite[1];
-                sprite[0] = new Sprite(2);
+                sprite[0] = new Sprite(BitmapResource.List.MapPlayer);
                 Size = sprite[0].Rect.Size;
                 // Reset runs only after the sprite exists because it sets ShowNumber through
                 // sprite[0].
@@ -580,7 +580,7 @@ namespace WitchTravel2.Game
             {
                 ItemID = itemID;
                 sprite = new Sprite[1];
-                sprite[0] = new Sprite(92);
+                sprite[0] = new Sprite(BitmapResource.List.ItemIcon);
                 // The item ID selects the frame of the shared item sprite.
                 sprite[0].ShowNumber = itemID;
                 Size = sprite[0].Rect.Size;
@@ -611,10 +611,10 @@ namespace WitchTravel2.Game
                     // flipping the sprite.
                     switch (TrapID)
                     {
-                        case 1:
-                        case 10:
-                        case 13:
-                        case 15: base.Direction = value; break;
+                        case TrapData.List.HorizonMoveLift:
+                        case TrapData.List.BeltConveyor:
+                        case TrapData.List.Burner:
+                        case TrapData.List.Cannon: base.Direction = value; break;
                     }
                     direction = value;
                 }
@@ -629,8 +629,8 @@ namespace WitchTravel2.Game
                 {
                     // IsWall has no readonly modifier and can change after construction, unlike
                     // IsLift.
-                    case 0: case 8: case 13: IsWall = true; break;
-                    case 1: case 2: case 3: case 9: case 10: IsLift = true; break;
+                    case TrapData.List.BreakingWall: case TrapData.List.EnemyWall: case TrapData.List.Burner: IsWall = true; break;
+                    case TrapData.List.HorizonMoveLift: case TrapData.List.VerticalMoveLift: case TrapData.List.DropDownLift: case TrapData.List.LightBlock: case TrapData.List.BeltConveyor: IsLift = true; break;
                 }
             }
         }
@@ -640,7 +640,7 @@ namespace WitchTravel2.Game
             internal Goal()
             {
                 sprite = new Sprite[1];
-                sprite[0] = new Sprite(97);
+                sprite[0] = new Sprite(BitmapResource.List.GoalIcon);
                 Size = sprite[0].Rect.Size;
             }
         }
@@ -652,7 +652,7 @@ namespace WitchTravel2.Game
             internal Door()
             {
                 sprite = new Sprite[1];
-                sprite[0] = new Sprite(96);
+                sprite[0] = new Sprite(BitmapResource.List.DoorIcon);
                 Size = sprite[0].Rect.Size;
             }
         }

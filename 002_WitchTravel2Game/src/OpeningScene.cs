@@ -23,7 +23,7 @@ namespace WitchTravel2.Game
                 strs[i] = CreateStoryText(i, mes[i]);
             }
             storyArray = strs;
-            BGMPlayer.Instance.Play(0);
+            BGMPlayer.Instance.Play(BGMPlayer.BGMList.Opening);
         }
         /// <summary>
         /// Line n starts below the screen at y = 460 + 20n, so the lines enter one after another

@@ -1,4 +1,5 @@
 using System.IO;
+using WitchTravel2.Resource;
 
 namespace WitchTravel2.Game
 {
@@ -10,7 +11,7 @@ namespace WitchTravel2.Game
         //インスタンスの作成は１回だけ
         internal static PlayData Instance = new PlayData();
         /// <summary>各敵の倒した総数配列</summary>
-        private readonly int[] defeatEnemiesTotal = new int[33];
+        private readonly int[] defeatEnemiesTotal = new int[EnemyData.Count];
         /// <summary>（初期化処理）</summary>
         private PlayData()
         {

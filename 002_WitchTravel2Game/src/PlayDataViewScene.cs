@@ -26,7 +26,7 @@ namespace WitchTravel2.Game
 			{
 				// Clamps to 0..270 so the step count never leaves the range the rows were shifted
 				// for.
-				if( value < 0 ) { value = 0; }
+				if( value < slideMenuNumMin ) { value = slideMenuNumMin; }
 				else if( value > slideMenuNumMax ) { value = slideMenuNumMax; }
 				slideMenuNum = value;
 			}
@@ -43,7 +43,7 @@ namespace WitchTravel2.Game
 		//--------------------
 		//  外部呼出メソッド
 		//--------------------
-		internal PlayDataViewScene() : base( 2 )
+		internal PlayDataViewScene() : base( PlayDataViewNum )
 		{
 			// The list is drawn only inside this 400×400 area, which starts at (40, 40).
 			dataListClip = new RectangleGeometry( new Rect( 40, 40, 400, 400 ) );
@@ -80,7 +80,7 @@ namespace WitchTravel2.Game
 			dl.Add( CreateDataText( "　爆弾で倒した数　  " + d.DefeatEnemyInBombTotal, 150 ) );
 			dl.Add( CreateDataText( "敵の撃破数（左が倒した数、右が敵の名前）", 180 ) );
 			// The 33 rows follow the five summary rows at 30-pixel spacing, starting at y 210.
-			for( int i=0; i<33; ++i )
+			for( int i=0; i<EnemyData.Count; ++i )
 			{
 				int num = d.GetDefeatEnemiesTotal( i );
 				string s = null;
@@ -151,7 +151,7 @@ namespace WitchTravel2.Game
 
 			//上方向を押されていて、かつ上端に来ていないなら
 			else if( ( CheckKeyPress( UseKey.UpKey ) != KeyPressState.NoPress ) &&
-					 ( SlideMenuNum > 0 ) )
+					 ( SlideMenuNum > slideMenuNumMin ) )
 			{
 				SlideMenuNum--;
 				MenuSlide( 3 );

@@ -135,21 +135,21 @@ namespace WitchTravel2.Game
                 case UseKey.UpKey:
                     // The array slots match upKeyNum through pauseKeyNum; two keys sharing a slot
                     // would steal each other's fresh presses.
-                    return this.IsKeyPress(config.UpKey, 0);
+                    return this.IsKeyPress(config.UpKey, Scene.upKeyNum);
                 case UseKey.DownKey:
-                    return this.IsKeyPress(config.DownKey, 1);
+                    return this.IsKeyPress(config.DownKey, Scene.downKeyNum);
                 case UseKey.LeftKey:
-                    return this.IsKeyPress(config.LeftKey, 3);
+                    return this.IsKeyPress(config.LeftKey, Scene.leftKeyNum);
                 case UseKey.RightKey:
-                    return this.IsKeyPress(config.RightKey, 2);
+                    return this.IsKeyPress(config.RightKey, Scene.rightKeyNum);
                 case UseKey.OkayKey:
-                    return this.IsKeyPress(config.OkayKey, 4);
+                    return this.IsKeyPress(config.OkayKey, Scene.okayKeyNum);
                 case UseKey.CancelKey:
-                    return this.IsKeyPress(config.CancelKey, 5);
+                    return this.IsKeyPress(config.CancelKey, Scene.cancelKeyNum);
                 case UseKey.BombShotKey:
-                    return this.IsKeyPress(config.BombShotKey, 6);
+                    return this.IsKeyPress(config.BombShotKey, Scene.bombShotKeyNum);
                 case UseKey.PauseKey:
-                    return this.IsKeyPress(config.PauseKey, 7);
+                    return this.IsKeyPress(config.PauseKey, Scene.pauseKeyNum);
                 default:
                     throw new ArgumentException(key + "は無効です");
             }

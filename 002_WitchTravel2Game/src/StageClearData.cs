@@ -300,7 +300,7 @@ namespace WitchTravel2.Game
 		{
 			int levelCount = 0;
 			// Checks levels 0 to 6 inclusive, that is levels 1 to 7, and not level 8.
-			while (levelCount <= 6)
+			while (levelCount <= Level7)
 			{
 				for (int i = 0; i < Level[levelCount].Length; i++)
 				{

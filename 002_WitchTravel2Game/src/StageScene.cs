@@ -52,36 +52,36 @@ namespace WitchTravel2.Game
                 System.Collections.ObjectModel.ReadOnlyCollection<int> list = null;
                 switch (StageData.Instance.LevelNum)
                 {
-                    case 0:
+                    case StageSelectData.LevelList.Level1:
                         list = StageSelectData.StageList.Level1Stage;
                         break;
-                    case 1:
+                    case StageSelectData.LevelList.Level2:
                         list = StageSelectData.StageList.Level2Stage;
                         break;
-                    case 2:
+                    case StageSelectData.LevelList.Level3:
                         list = StageSelectData.StageList.Level3Stage;
                         break;
-                    case 3:
+                    case StageSelectData.LevelList.Level4:
                         list = StageSelectData.StageList.Level4Stage;
                         break;
-                    case 4:
+                    case StageSelectData.LevelList.Level5:
                         list = StageSelectData.StageList.Level5Stage;
                         break;
-                    case 5:
+                    case StageSelectData.LevelList.Level6:
                         list = StageSelectData.StageList.Level6Stage;
                         break;
-                    case 6:
+                    case StageSelectData.LevelList.Level7:
                         list = StageSelectData.StageList.Level7Stage;
                         break;
-                    case 7:
+                    case StageSelectData.LevelList.Level8:
                         list = StageSelectData.StageList.Level8Stage;
                         break;
-                    case 8:
+                    case StageSelectData.LevelList.CustomLevel:
                         list = StageSelectData.StageList.CustomStage;
                         break;
                 }
 
-                if (!(StageData.Instance.LevelNum == 8))
+                if (!(StageData.Instance.LevelNum == StageSelectData.LevelList.CustomLevel))
                 {
                     txt.Text = StageSelectData.Array[list[StageData.Instance.StageNum]].StageName;
                 }
@@ -113,13 +113,13 @@ namespace WitchTravel2.Game
             }
             Sprite CreatePlayerLifeIcon()
             {
-                var bm = new Sprite(1);
+                var bm = new Sprite(BitmapResource.List.Life);
                 bm.Location = new Point(170,427);
                 return bm;
             }
             Sprite CreateWeaponIcon()
             {
-                var bm = new Sprite(93);
+                var bm = new Sprite(BitmapResource.List.WeaponEquipIcon);
                 // The frame number is the ID's offset from the first weapon ID. A WeaponID equal
                 // to Weapon[0] shows frame 0. The shot and bomb icons follow the same rule.
                 bm.ShowNumber = MapObjectState.Player.Instance.WeaponID - EquipData.Weapon[0];
@@ -128,14 +128,14 @@ namespace WitchTravel2.Game
             }
             Sprite CreateShotIcon()
             {
-                var bm = new Sprite(94);
+                var bm = new Sprite(BitmapResource.List.ShotEquipIcon);
                 bm.ShowNumber = MapObjectState.Player.Instance.ShotID - EquipData.Shot[0];
                 bm.Location = new Point(280, 427);
                 return bm;
             }
             Sprite CreateBombIcon()
             {
-                var bm = new Sprite(95);
+                var bm = new Sprite(BitmapResource.List.BombEquipIcon);
                 bm.ShowNumber = MapObjectState.Player.Instance.BombID - EquipData.Bomb[0];
                 bm.Location = new Point(345, 427);
                 return bm;
@@ -415,7 +415,7 @@ namespace WitchTravel2.Game
                 {
                     // Traps with TrapID 4 are drawn even when dark. Goals, doors, player shots and
                     // the player are drawn in both states.
-                    if (scene.IsLight || Trap[i].TrapID==4)
+                    if (scene.IsLight || Trap[i].TrapID==TrapData.List.LightSwitch)
                         Trap[i].Draw(dc, offset);
                 }
                 for (int i = 0; i < PlayerShot.Count; i++)
@@ -485,7 +485,7 @@ namespace WitchTravel2.Game
         }
         void AreaDisplayClip()
         {
-            var ra = new Rect(30, 22, 400, 400);
+            var ra = new Rect(displayX, displayY, displayWidth, displayHeight);
             clip = new System.Windows.Media.RectangleGeometry(ra);
         }
 
@@ -497,7 +497,7 @@ namespace WitchTravel2.Game
         /// </summary>
         internal override void Draw(DrawingContext dc)
         {
-            var off = new Point(30, 22);
+            var off = new Point(displayX, displayY);
             off.X += ViewPoint.X;
             off.Y += ViewPoint.Y;
             playerStateView.Draw(dc);
@@ -584,7 +584,7 @@ namespace WitchTravel2.Game
             else
             {
                 var vx = 0;
-                var vxx = AreaLayer.Width - 400;
+                var vxx = AreaLayer.Width - displayWidth;
                 if (play.X < 200)
                 {
                     ViewPoint.X = vx * -1;
@@ -610,7 +610,7 @@ namespace WitchTravel2.Game
             else
             {
                 var vy = 0;
-                var vyy = AreaLayer.Height - 400;
+                var vyy = AreaLayer.Height - displayHeight;
                 if (play.Y < 200)
                 {
                     ViewPoint.Y = vy * -1;
@@ -697,7 +697,7 @@ namespace WitchTravel2.Game
             MapObjectLayer.Player.StartAreaNumber = 0;
             MapObjectLayer.Player.StartPoint = default;
 
-            if (StageData.Instance.LevelNum == 6)
+            if (StageData.Instance.LevelNum == StageSelectData.LevelList.Level7)
             {
                 StageEndTimeRun(true);
                 StageData.Instance = null;
@@ -721,7 +721,7 @@ namespace WitchTravel2.Game
             if (stageClear)
             {
                 var sta = StageData.Instance;
-                if (StageData.Instance.LevelNum != 8)
+                if (StageData.Instance.LevelNum != StageSelectData.LevelList.CustomLevel)
                 {
                     StageClearData.Instance.Level[sta.LevelNum][sta.StageNum] = true;
                 }

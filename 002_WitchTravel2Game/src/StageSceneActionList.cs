@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using WitchTravel2.Resource;
-using ImageRes = WitchTravel2.Resource.BitmapResource;
 
 namespace WitchTravel2.Game
 {
@@ -112,7 +111,7 @@ namespace WitchTravel2.Game
 			internal void AddBlood(MapObjectState.Chara chara)
 			{
 				List<Sprite> addTarget = Top.scene.MapObjectLayer.Blood;
-				var blood = new Sprite(36);
+				var blood = new Sprite(BitmapResource.List.Blood);
 
 				blood.Location = new Point(chara.X, chara.Y);
 				// At most wallHitMax (10) blood sprites are kept. The oldest is dropped first.
@@ -170,7 +169,7 @@ namespace WitchTravel2.Game
 					var trap = trapsAry[i];
 					// Trap ID 0 is excluded even when it is solid, so this check never stops a
 					// shot on that trap. BreakingWallAction handles those hits instead.
-					if (trap.IsWall && trap.TrapID != 0 && trap.Rect.IntersectsWith(hitRect))
+					if (trap.IsWall && trap.TrapID != TrapData.List.BreakingWall && trap.Rect.IntersectsWith(hitRect))
 					{
 						return true;
 					}
@@ -203,7 +202,7 @@ namespace WitchTravel2.Game
 					// Losing a switch bomb off the map clears the pending-detonation flag.
 					// Otherwise the next bomb press would try to detonate a bomb that no longer
 					// exists.
-					if (bomb.DataID == 19)
+					if (bomb.DataID == EquipData.List.SwitchBomb)
 					{
 						top.useSwitchBomb = false;
 					}
@@ -703,23 +702,23 @@ namespace WitchTravel2.Game
 						// Any other ID throws.
 						switch (item.ItemID)
 						{
-							case 0: //ライフ回復アイテム。
+							case ItemData.List.LifeHeel: //ライフ回復アイテム。
 								GetLifeHeelItem(player);
 								break;
 
-							case 1: //１UP。
+							case ItemData.List.OneUp: //１UP。
 								GetOneUpItem(player);
 								break;
 
-							case 2: //復帰地点の取得。
+							case ItemData.List.RestartPoint: //復帰地点の取得。
 								GetRestartPointItem(player, item);
 								break;
 
-							case 3: //ショットの拡張。
+							case ItemData.List.GetShot: //ショットの拡張。
 								GetPlusShotItem(player);
 								break;
 
-							case 4: //ボムの拡張。
+							case ItemData.List.GetBomb: //ボムの拡張。
 								GetPlusBombItem(player);
 								break;
 
@@ -986,7 +985,7 @@ namespace WitchTravel2.Game
 
 					// Weapon ID 3 is drawn at a fixed offset of 10 pixels up-left of the player.
 					// Every other weapon sits beside the player on the facing side.
-					if (player.WeaponID != 3)
+					if (player.WeaponID != EquipData.List.SpinCutter)
 					{
 						switch (player.Direction)
 						{
@@ -1041,7 +1040,7 @@ namespace WitchTravel2.Game
 				//使用中の武器も表示判定もあり。
 				if (player.IsWeaponVisible && weapon != null)
 				{
-					if(player.WeaponID == 4)
+					if(player.WeaponID == EquipData.List.BarrierSword)
 					{
 						// Weapon 4 deletes enemy shots it touches.
 						for (int i = 0; i < Top.scene.MapObjectLayer.EnemyShot.Count; i++)
@@ -1120,14 +1119,14 @@ namespace WitchTravel2.Game
 				//武器の種類によって攻撃時間（攻撃で隙が生じるディレイ）を変えます。
 				switch (player.WeaponID)
 				{
-					case 2:		//スピア。
-					case 5:		//ブーメラン。
+					case EquipData.List.LongSword:		//スピア。
+					case EquipData.List.SlashKnife:		//ブーメラン。
 						// A larger Pattern means a longer swing. Hits still land only in the last
 						// 5 frames, so a 20 delays the hit by 15 frames.
 						player.Pattern = 20;
 						break;
 
-					case 6:		//ファイアソード。
+					case EquipData.List.HolySword:		//ファイアソード。
 						player.Pattern = 7;
 						break;
 					
@@ -1138,7 +1137,7 @@ namespace WitchTravel2.Game
 				//武器の攻撃の指示を出す。
 				player.ShowNumber = 3;
 				//プレイヤーの武器の初期化。
-				player.Weapon = new Sprite(ImageRes.List.PlayerWeapon[player.WeaponID]);
+				player.Weapon = new Sprite(BitmapResource.List.PlayerWeapon[player.WeaponID]);
 			}
 
 			//プレイヤーショットの追加。
@@ -1158,13 +1157,13 @@ namespace WitchTravel2.Game
 					//ショットの種類によって、足すショットの場所を調整。
 					switch (player.ShotID)
 					{
-						case 13:				//ダブルショット。
+						case EquipData.List.DoubleShot:				//ダブルショット。
 							PlayerAddDoubleShot(player);
 							break;
-						case 14:				//トリプルショット。
+						case EquipData.List.TripleShot:				//トリプルショット。
 							PlayerAddTripleShot(player);
 							break;
-						case 15:				//クロスショット。
+						case EquipData.List.CrossShot:				//クロスショット。
 							PlayerAddCrossShot(player);
 							break;
 						default:				//それ以外はここ。
@@ -1217,7 +1216,7 @@ namespace WitchTravel2.Game
 				{
 					var bomb = bombAry[i];
 					//起動していないスイッチボムを起動してあげる。
-					if (!bomb.IsExplosion && bomb.DataID == 19)
+					if (!bomb.IsExplosion && bomb.DataID == EquipData.List.SwitchBomb)
 					{
 						// Pattern is reset because explosions end when Pattern reaches 15.
 						bomb.Pattern = 0;
@@ -1433,17 +1432,17 @@ namespace WitchTravel2.Game
 					else
 					{
 						//死んだときに何かするなら。
-						if (enemy.EnemyID == 5)
+						if (enemy.EnemyID == EnemyData.List.NeedleRat)
 						{
 							// Enemy 5 stays harmful to touch even after death.
 							EnemyAndPlayerHit(enemy);
 						}
-						if (enemy.EnemyID == 24)
+						if (enemy.EnemyID == EnemyData.List.MetalGuardian)
 						{
 							// When enemy 24 dies, it is replaced by an enemy 23 placed 20 pixels
 							// to the right. The return ends enemy processing for this frame, so
 							// enemies after it wait until the next frame.
-							var newEnemy = new MapObjectState.Enemy(23);
+							var newEnemy = new MapObjectState.Enemy(EnemyData.List.Gunner);
 							newEnemy.X = enemy.X + 20;
 							newEnemy.Y = enemy.Y;
 
@@ -1481,135 +1480,135 @@ namespace WitchTravel2.Game
 				// Any EnemyID outside 0..32 throws.
 				switch (enemy.EnemyID)
 				{
-					case 0 :	//ジャンパー
+					case EnemyData.List.Jumper :	//ジャンパー
 						JumperAction(enemy);
 						break;
 
-					case 1 :	//ラット
+					case EnemyData.List.Rat :	//ラット
 						RatAction(enemy);
 						break;
 
-					case 2 :	//ふとねこ
+					case EnemyData.List.FatCat :	//ふとねこ
 						FatCatAction(enemy);
 						break;
 
-					case 3 :	//オーク
+					case EnemyData.List.Orc :	//オーク
 						OrcAction(enemy);
 						break;
 
-					case 4 :	//ビッグボーイ
+					case EnemyData.List.Bird :	//ビッグボーイ
 						BirdAction(enemy);
 						break;
 
-					case 5 :	//針鼠
+					case EnemyData.List.NeedleRat :	//針鼠
 						NeedleRatAction(enemy);
 						break;
 
-					case 6 :	//スピアマン
+					case EnemyData.List.SpearMan :	//スピアマン
 						SpearManAction(enemy);
 						break;
 
-					case 7 :	//スライム
+					case EnemyData.List.Slime :	//スライム
 						SlimeAction(enemy);
 						break;
 
-					case 8 :	//ウォ―マ
+					case EnemyData.List.WormMan :	//ウォ―マ
 						WormManAction(enemy);
 						break;
 
-					case 9 :	//ブレード
+					case EnemyData.List.Maid :	//ブレード
 						MaidAction(enemy);
 						break;
 
-					case 10 :	//ブルードラゴン
+					case EnemyData.List.BlueDragon :	//ブルードラゴン
 						BlueDragonAction(enemy);
 						break;
 
-					case 11 :	//ソードウーマン
+					case EnemyData.List.SwordWoman :	//ソードウーマン
 						SwordWomanAction(enemy);
 						break;
 
-					case 12 :	//レディーナイト
+					case EnemyData.List.LadyKnight :	//レディーナイト
 						LadyKnightAction(enemy);
 						break;
 
-					case 13 :	//ダッシュ娘
+					case EnemyData.List.DashGirl :	//ダッシュ娘
 						DashGirlAction(enemy);
 						break;
 
-					case 14 :	//ミニ娘
+					case EnemyData.List.MiniGirl :	//ミニ娘
 						MiniGirlAction(enemy);
 						break;
 
-					case 15 :	//廃墟娘
+					case EnemyData.List.RuinGirls :	//廃墟娘
 						RuinGirlsAction(enemy);
 						break;
 
-					case 16 :	//ボムボーイ
+					case EnemyData.List.BomberMan :	//ボムボーイ
 						BomberManAction(enemy);
 						break;
 
-					case 17 :	//ゾンビ
+					case EnemyData.List.Zombie :	//ゾンビ
 						ZombieAction(enemy);
 						break;
 
-					case 18 :	//バンシー
+					case EnemyData.List.Banshee :	//バンシー
 						BansheeAction(enemy);
 						break;
 
-					case 19 :	//炎術士
+					case EnemyData.List.FireSourl :	//炎術士
 						FireSourlAction(enemy);
 						break;
 
-					case 20 :	//吐く人
+					case EnemyData.List.Vomiter :	//吐く人
 						VomiterAction(enemy);
 						break;
 
-					case 21 :	//火夫
+					case EnemyData.List.Stoker :	//火夫
 						StokerAction(enemy);
 						break;
 
-					case 22 :	//ホイーラー
+					case EnemyData.List.WheelMan :	//ホイーラー
 						WheelManAction(enemy);
 						break;
 
-					case 23 :	//ガンナー
+					case EnemyData.List.Gunner :	//ガンナー
 						GunnerAction(enemy);
 						break;
 
-					case 24 :	//メタルガーディアン
+					case EnemyData.List.MetalGuardian :	//メタルガーディアン
 						MetalGuardianAction(enemy);
 						break;
 
-					case 25 :	//ゴーレム
+					case EnemyData.List.Golem :	//ゴーレム
 						GolemAction(enemy);
 						break;
 
-					case 26 :	//ボスジャンパー
+					case EnemyData.List.BossJumper :	//ボスジャンパー
 						BossJumperAction(enemy);
 						break;
 
-					case 27 :	//キャノン
+					case EnemyData.List.BossCanon :	//キャノン
 						BossCanonAction(enemy);
 						break;
 
-					case 28 :	//シールド
+					case EnemyData.List.BossShield :	//シールド
 						BossShieldAction(enemy);
 						break;
 
-					case 29 :	//ブレイド
+					case EnemyData.List.BossSwordWoman :	//ブレイド
 						BossSwordWomanAction(enemy);
 						break;
 
-					case 30 :	//レッドロ
+					case EnemyData.List.BossRuinRobot :	//レッドロ
 						BossRuinRobotAction(enemy);
 						break;
 
-					case 31 :	//ドロップハンマー
+					case EnemyData.List.BossDropHammer :	//ドロップハンマー
 						BossDropHammerAction(enemy);
 						break;
 
-					case 32 :	//魔王
+					case EnemyData.List.BossDemon :	//魔王
 						BossDemonAction(enemy);
 						break;
 
@@ -2124,7 +2123,7 @@ namespace WitchTravel2.Game
 					{
 						var bullets = Top.scene.MapObjectLayer.Bomb;
 
-						stopBomb = new AttackObjectState.Bomb(21);
+						stopBomb = new AttackObjectState.Bomb(EquipData.List.Nitro);
 						stopBomb.IsEnemyCreator = true;
 						stopBomb.IsStop = true;
 
@@ -2166,7 +2165,7 @@ namespace WitchTravel2.Game
 				{
 					var bullets = Top.scene.MapObjectLayer.Bomb;
 
-					stopBomb = new AttackObjectState.Bomb(21);
+					stopBomb = new AttackObjectState.Bomb(EquipData.List.Nitro);
 					stopBomb.IsEnemyCreator = true;
 					stopBomb.IsStop = true;
 					// ShowNumber -1 keeps the held bomb hidden until the carrier dies.
@@ -2642,7 +2641,7 @@ namespace WitchTravel2.Game
 						{
 							var bullets = Top.scene.MapObjectLayer.Bomb;
 
-							stopBomb = new AttackObjectState.Bomb(21);
+							stopBomb = new AttackObjectState.Bomb(EquipData.List.Nitro);
 							stopBomb.IsEnemyCreator = true;
 							stopBomb.IsStop = true;
 
@@ -2856,10 +2855,10 @@ namespace WitchTravel2.Game
 				var player = Top.scene.MapObjectLayer.Player;
 
 				//敵が生きているか、棘鼠だったら判定あり。
-				if (!enemy.IsDead || enemy.EnemyID == 5)
+				if (!enemy.IsDead || enemy.EnemyID == EnemyData.List.NeedleRat)
 				{
 					//敵がゴーレムだったら、矩形を縮めて、上下左右に関して判定をやる。
-					if (enemy.EnemyID != 25)
+					if (enemy.EnemyID != EnemyData.List.Golem)
 					{
 						Rect enemyHitRect = GetHitTestRect(enemy.Rect);
 
@@ -2926,26 +2925,26 @@ namespace WitchTravel2.Game
 					if (playerWeapon == null || !player.IsWeaponVisible) return;
 
 					//チャーム攻撃じゃなかったら
-					if(player.WeaponID != 8)
+					if(player.WeaponID != EquipData.List.Hammer)
 					{
 						//種の判定。
 						switch (enemy.EnemyID)
 						{
-							case 12:		//レディーナイトだったら、後ろから攻撃しかない。
+							case EnemyData.List.LadyKnight:		//レディーナイトだったら、後ろから攻撃しかない。
 								if (enemy.Direction != playerWeapon.Direction)
 								{
 									return;
 								}
 								break;
 
-							case 11:		//ソードウーマンだったら攻撃して時か、後ろから攻撃しか効かない。
+							case EnemyData.List.SwordWoman:		//ソードウーマンだったら攻撃して時か、後ろから攻撃しか効かない。
 								if (enemy.Pattern == 0 && enemy.Direction != playerWeapon.Direction)
 								{
 									return;
 								}
 								break;
 
-							case 28:		//ボスシールドは待機して時に背後からもしくは、ショットで敵に跳ね返される。
+							case EnemyData.List.BossShield:		//ボスシールドは待機して時に背後からもしくは、ショットで敵に跳ね返される。
 								// A guarding shield boss is pushed back 5 pixels when hit from the
 								// front, and takes no damage.
 								if (enemy.Pattern < 40 && enemy.Direction != playerWeapon.Direction)
@@ -2962,11 +2961,11 @@ namespace WitchTravel2.Game
 								}
 								break;
 
-							case 29:		//ボスブレードは待機して時に背後からもしくは、プレイヤーを向いて武器を放っていないときは攻撃を受け付けない。
+							case EnemyData.List.BossSwordWoman:		//ボスブレードは待機して時に背後からもしくは、プレイヤーを向いて武器を放っていないときは攻撃を受け付けない。
 								if (enemy.Pattern == 0 && enemy.Direction != playerWeapon.Direction) return;
 								break;
 
-							case 32:		//魔王は武器も何も効かない。
+							case EnemyData.List.BossDemon:		//魔王は武器も何も効かない。
 								if (enemy.Pattern == 0) return;
 								break;
 						}
@@ -3000,7 +2999,7 @@ namespace WitchTravel2.Game
 							enemy.EnemyDeadTimeAction();
 
 							//チャームだったら。
-							if (player.WeaponID == 7)
+							if (player.WeaponID == EquipData.List.FireSword)
 							{
 								//爆弾を持ってたら。
 								if (enemy.HasBomb != null)
@@ -3041,7 +3040,7 @@ namespace WitchTravel2.Game
 							int boomerangID = EquipData.Shot[0];
 
 							//ブーメランは消えない！！
-							if (bullet.DataID == 12 - boomerangID || bullet.DataID == 16 - boomerangID)
+							if (bullet.DataID == EquipData.List.MetalBoomerang - boomerangID || bullet.DataID == EquipData.List.KillerVoice - boomerangID)
 							{
 								// These shot kinds are not consumed when blocked by a guard.
 								isNoRemove = true;
@@ -3050,7 +3049,7 @@ namespace WitchTravel2.Game
 							//種判定。
 							switch (enemy.EnemyID)
 							{
-								case 12 :		//レディーナイトだったら、後ろから攻撃しかない。
+								case EnemyData.List.LadyKnight :		//レディーナイトだったら、後ろから攻撃しかない。
 									if(enemy.Direction != bullet.Direction)
 									{
 										if (!isNoRemove) bullets.RemoveAt(i);
@@ -3058,7 +3057,7 @@ namespace WitchTravel2.Game
 									}
 									break;
 
-								case 11 :		//ソードウーマンだったら攻撃して時か、後ろから攻撃しか効かない。
+								case EnemyData.List.SwordWoman :		//ソードウーマンだったら攻撃して時か、後ろから攻撃しか効かない。
 									if (enemy.Pattern == 0 && enemy.Direction != bullet.Direction)
 									{
 										if (!isNoRemove) bullets.RemoveAt(i);
@@ -3066,7 +3065,7 @@ namespace WitchTravel2.Game
 									}
 									break;
 
-								case 28 :		//ボスシールドは待機して時に背後からもしくは、ショットで敵に跳ね返される。
+								case EnemyData.List.BossShield :		//ボスシールドは待機して時に背後からもしくは、ショットで敵に跳ね返される。
 									if (enemy.Pattern < 40 && enemy.Direction != bullet.Direction)
 									{
 										if (enemy.Rect.IntersectsWith(bullet.Rect))
@@ -3082,7 +3081,7 @@ namespace WitchTravel2.Game
 									}
 									break;
 
-								case 29:		//ボスブレードは待機して時に背後からもしくは、プレイヤーを向いて武器を放っていないときは攻撃を受け付けない。
+								case EnemyData.List.BossSwordWoman:		//ボスブレードは待機して時に背後からもしくは、プレイヤーを向いて武器を放っていないときは攻撃を受け付けない。
 									if (enemy.Pattern == 0 && enemy.Direction != bullet.Direction)
 									{
 										if (!isNoRemove) bullets.RemoveAt(i);
@@ -3090,7 +3089,7 @@ namespace WitchTravel2.Game
 									}
 									break;
 
-								case 32 :		//魔王は武器も何も効かない。
+								case EnemyData.List.BossDemon :		//魔王は武器も何も効かない。
 									if (enemy.Pattern == 0)
 									{
 										if (!isNoRemove) bullets.RemoveAt(i);
@@ -3117,9 +3116,9 @@ namespace WitchTravel2.Game
 
 								switch (bulletKind)
 								{
-									case 13 : PlayData.Instance.DefeatEnemyInDoubleShot++; break;
-									case 11 : PlayData.Instance.DefeatEnemyInBoomerang++; break;
-									case 12 : PlayData.Instance.DefeatEnemyInMetalBoomerang++; break;
+									case EquipData.List.DoubleShot : PlayData.Instance.DefeatEnemyInDoubleShot++; break;
+									case EquipData.List.Boomerang : PlayData.Instance.DefeatEnemyInBoomerang++; break;
+									case EquipData.List.MetalBoomerang : PlayData.Instance.DefeatEnemyInMetalBoomerang++; break;
 								}
 
 								//女の離反。
@@ -3390,66 +3389,66 @@ namespace WitchTravel2.Game
 
 					switch (trap.TrapID)
 					{
-						case 0: //破壊できる壁。
+						case TrapData.List.BreakingWall: //破壊できる壁。
 							BreakingWallAction(trap);
 							break;
 
-						case 1: //横移動リフトパターン。
+						case TrapData.List.HorizonMoveLift: //横移動リフトパターン。
 							HorizonMoveLiftAction(trap);
 							break;
 
-						case 2: //上移動リフトパターン。
+						case TrapData.List.VerticalMoveLift: //上移動リフトパターン。
 							VerticalMoveLiftAction(trap);
 							break;
 
-						case 3: //下移動リフトパターン。
+						case TrapData.List.DropDownLift: //下移動リフトパターン。
 							DropDownLift(trap);
 							break;
 
-						case 4: //ライトスイッチ。
+						case TrapData.List.LightSwitch: //ライトスイッチ。
 							LightSwitchAction(trap);
 							break;
 
-						case 5: //青赤スイッチ。
+						case TrapData.List.BlueAndRedSwitch: //青赤スイッチ。
 							BlueAndRedSwitch(trap);
 							break;
 
-						case 6: //赤い壁。
+						case TrapData.List.RedWall: //赤い壁。
 							RedWallAction(trap);
 							break;
 
-						case 7: //青の壁。
+						case TrapData.List.BlueWall: //青の壁。
 							BlueWallAction(trap);
 							break;
 
-						case 8: //エネミー壁。
+						case TrapData.List.EnemyWall: //エネミー壁。
 							EnemyWallAction(trap);
 							break;
 
-						case 9: // 照明ブロック(吹雪な照明じゃないよ。)との判定。
+						case TrapData.List.LightBlock: // 照明ブロック(吹雪な照明じゃないよ。)との判定。
 							LightBlockAction(trap);
 							break;
 
-						case 10: //ベルトコンベア。
+						case TrapData.List.BeltConveyor: //ベルトコンベア。
 							BeltConveyorAction(trap);
 							break;
 
-						case 11: //壁挟み。
+						case TrapData.List.WallSkirter: //壁挟み。
 							WallSkirterAction(trap);
 							break;
 
-						case 12: //針山。
+						case TrapData.List.Needle: //針山。
 							NeedleAction(trap);
 							break;
 
-						case 13: //燃焼塔。
+						case TrapData.List.Burner: //燃焼塔。
 							BurnerAction(trap);
 							break;
 
-						case 14: //ドロップハンマー。
+						case TrapData.List.DropHammer: //ドロップハンマー。
 							DropHammerAction(trap);
 							break;
-						case 15:	//キャノン。
+						case TrapData.List.Cannon:	//キャノン。
 							CannonAction(trap);
 							break;
 
@@ -3699,7 +3698,7 @@ namespace WitchTravel2.Game
 				//Trapのリストを取り出す。
 				for (int i = 0; i < traps.Count; i++)
 				{
-					if (traps[i].IsWall || traps[i].TrapID == 9)
+					if (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock)
 					{
 						//床の矩形が壁の矩形と触っていたら方向を変更する。
 						HorizonMoveLiftDirecionChange(trap, traps[i].Rect);
@@ -3744,7 +3743,7 @@ namespace WitchTravel2.Game
 				//Trapのリストを取り出す。
 				for (int i = 0; i < traps.Count; i++)
 				{
-					if (traps[i].IsWall || traps[i].TrapID == 9)
+					if (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock)
 					{
 						VerticalMoveLiftPatternChange(trap, traps[i].Rect);
 					}
@@ -3794,7 +3793,7 @@ namespace WitchTravel2.Game
 				//Trapのリストを取り出す。
 				for (int i = 0; i < traps.Count; i++)
 				{
-					if (traps[i].IsWall || traps[i].TrapID == 9)
+					if (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock)
 					{
 						if (VerticalMoveLiftPatternChange(trap, traps[i].Rect))
 						{
@@ -3908,7 +3907,7 @@ namespace WitchTravel2.Game
 				for (int i = 0; i < trapAry.Count; i++)
 				{
 					//エネミーの支配する床のみを削除。
-					if (trapAry[i].TrapID == 8) trapAry.RemoveAt(i);
+					if (trapAry[i].TrapID == TrapData.List.EnemyWall) trapAry.RemoveAt(i);
 				}
 			}
 
@@ -3934,7 +3933,7 @@ namespace WitchTravel2.Game
 				{
 					for (int i = 0; i < traps.Count; i++)
 					{
-						if (traps[i] != trap && (traps[i].IsWall || traps[i].TrapID == 9))
+						if (traps[i] != trap && (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock))
 						{
 							Rect r = trap.Rect;
 							if (r.IntersectsWith(GetTopRect(traps[i].Rect)))
@@ -4088,7 +4087,7 @@ namespace WitchTravel2.Game
 							{
 								if (traps[i] != trap)
 								{
-									if (traps[i].IsWall || traps[i].TrapID == 9)
+									if (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock)
 									{
 										if (trap.Rect.IntersectsWith(GetHitTestRect(traps[i].Rect)))
 										{
@@ -4143,7 +4142,7 @@ namespace WitchTravel2.Game
 					{
 						if (traps[i] != trap)
 						{
-							if (traps[i].IsWall || traps[i].TrapID == 9)
+							if (traps[i].IsWall || traps[i].TrapID == TrapData.List.LightBlock)
 							{
 								if (trap.Rect.IntersectsWith(GetTopRect(traps[i].Rect)))
 								{
@@ -4215,35 +4214,35 @@ namespace WitchTravel2.Game
 
 					switch (EquipData.Shot[shot.DataID])
 					{
-						case 10: //ノーマルショット。
+						case EquipData.List.NormalShot: //ノーマルショット。
 							NormalShotAction(shot);
 							break;
 
-						case 11: // ブーメランショット。
+						case EquipData.List.Boomerang: // ブーメランショット。
 							BoomerangAction(shot);
 							break;
 
-						case 12: // メタルブーメランショット。
+						case EquipData.List.MetalBoomerang: // メタルブーメランショット。
 							MetalBoomerangAction(shot);
 							break;
 
-						case 13: //ダブルショット。
+						case EquipData.List.DoubleShot: //ダブルショット。
 							DoubleShotAction(shot);
 							break;
 
-						case 14: //トリプルショット。
+						case EquipData.List.TripleShot: //トリプルショット。
 							TripleShotAction(shot);
 							break;
 
-						case 15: //クロスショット。
+						case EquipData.List.CrossShot: //クロスショット。
 							CrossShotAction(shot);
 							break;
 
-						case 16: // 妖糸ショット。
+						case EquipData.List.KillerVoice: // 妖糸ショット。
 							KillerVoiceAction(shot);
 							break;
 
-						case 17: //波動ショット。
+						case EquipData.List.LaserBeam: //波動ショット。
 							LaserBeamAction(shot);
 							break;
 					}
@@ -4565,24 +4564,24 @@ namespace WitchTravel2.Game
 					{
 						switch (bomb.DataID)
 						{
-							case 18 :
-							case 20 :
-							case 22 :
+							case EquipData.List.NormalBomb :
+							case EquipData.List.MiniBomb :
+							case EquipData.List.BlackHole :
 								NormalBombAction(bomb);
 								break;
 
-							case 19 :
+							case EquipData.List.SwitchBomb :
 								// The flag is raised every frame a switch bomb is resting, so the
 								// next bomb press detonates.
 								Top.useSwitchBomb = true;
 								SwitchBombAction(bomb);
 								break;
 
-							case 21 :
+							case EquipData.List.Nitro :
 								NitroBombAction(bomb);
 								break;
 
-							case 23:
+							case EquipData.List.ArsenalBazooka:
 								ArsenalBazookaAction(bomb);
 								break;
 							
@@ -4752,7 +4751,7 @@ namespace WitchTravel2.Game
 						if (CharaAndExplosionHit(bomb, enemy))
 						{
 							//魔王以外だったら。
-							if (enemy.EnemyID != 32)
+							if (enemy.EnemyID != EnemyData.List.BossDemon)
 							{
 								top.charaAction.EnemySetDamage(enemy, 3);
 							}

@@ -36,7 +36,7 @@ namespace WitchTravel2.Game
 
 		private TextWriter[] CreateLevelMenu()
 		{
-			TextWriter[] write = new TextWriter[9];
+			TextWriter[] write = new TextWriter[StageSelectData.StageLevelCount];
 			for (int i = 0; i < write.Length; i++)
 			{
 				TextWriter selectMenu = new TextWriter();
@@ -44,7 +44,7 @@ namespace WitchTravel2.Game
 				InitSelectMenuColor(i, SelectLevelMenuNum, selectMenu);
 				selectMenu.FontSize = 15;
 				selectMenu.Location = new Point(30, 60 + (i * 40));
-				if (i != 8)
+				if (i != StageSelectData.LevelList.CustomLevel)
 				{
 					selectMenu.Text = "レベル" + (i + 1);
 				}
@@ -65,31 +65,31 @@ namespace WitchTravel2.Game
 			// range of SelectLevelMenuNum; any other value would leave level null.
 			switch (SelectLevelMenuNum)
 			{
-				case 0:
+				case StageSelectData.LevelList.Level1:
 					level = StageSelectData.StageList.Level1Stage;
 					break;
-				case 1:
+				case StageSelectData.LevelList.Level2:
 					level = StageSelectData.StageList.Level2Stage;
 					break;
-				case 2:
+				case StageSelectData.LevelList.Level3:
 					level = StageSelectData.StageList.Level3Stage;
 					break;
-				case 3:
+				case StageSelectData.LevelList.Level4:
 					level = StageSelectData.StageList.Level4Stage;
 					break;
-				case 4:
+				case StageSelectData.LevelList.Level5:
 					level = StageSelectData.StageList.Level5Stage;
 					break;
-				case 5:
+				case StageSelectData.LevelList.Level6:
 					level = StageSelectData.StageList.Level6Stage;
 					break;
-				case 6:
+				case StageSelectData.LevelList.Level7:
 					level = StageSelectData.StageList.Level7Stage;
 					break;
-				case 7:
+				case StageSelectData.LevelList.Level8:
 					level = StageSelectData.StageList.Level8Stage;
 					break;
-				case 8:
+				case StageSelectData.LevelList.CustomLevel:
 					level = StageSelectData.StageList.CustomStage;
 					break;
 			}
@@ -174,7 +174,7 @@ namespace WitchTravel2.Game
 				{
 					// Switching lists also starts the key wait, so holding left or right does not
 					// toggle every frame.
-					MoveKeyWait = 5;
+					MoveKeyWait = MoveKeyWaitMax;
 					selectRightMenu = !selectRightMenu;
 				}
 			}
@@ -214,7 +214,7 @@ namespace WitchTravel2.Game
 			{
 				SetSelectStageMenuNum(selectStageMenuNum + num);
 			}
-			MoveKeyWait = 5;
+			MoveKeyWait = MoveKeyWaitMax;
 
 			// Rebuilt after every move so the stage texts and highlight follow the current level
 			// and cursor.
@@ -226,7 +226,7 @@ namespace WitchTravel2.Game
 			{
 				switch (SelectLevelMenuNum)
 				{
-					case 8://自作
+					case StageSelectData.LevelList.CustomLevel://自作
 						StageLoading();
 						break;
 					default:
@@ -305,13 +305,13 @@ namespace WitchTravel2.Game
 			set
 			{
 				// Wraps across the nine entries, for example 9 becomes 0 and -1 becomes 8.
-				if (value > 8)
+				if (value > StageSelectData.LevelList.CustomLevel)
 				{
-					value = 0;
+					value = StageSelectData.LevelList.Level1;
 				}
 				else if (value < 0)
 				{
-					value = 8;
+					value = StageSelectData.LevelList.CustomLevel;
 				}
 				selectLevelMenuNum = value;
 			}

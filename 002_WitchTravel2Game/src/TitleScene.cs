@@ -58,7 +58,7 @@ namespace WitchTravel2.Game
             this.copyright = this.CreateCopyright();
             this.menuArray = this.CreateMenuArray();
             // Starts the title music on every construction of this scene.
-            BGMPlayer.Instance.Play(1);
+            BGMPlayer.Instance.Play(BGMPlayer.BGMList.Title);
         }
 
         #region create method
@@ -68,7 +68,7 @@ namespace WitchTravel2.Game
         /// </summary>
         private Sprite CreateTitle()
         {
-            Sprite s = new Sprite(0);
+            Sprite s = new Sprite(BitmapResource.List.Title);
             s.Location = new Point(90, 18);
             return s;
         }
