@@ -27,7 +27,7 @@ namespace WitchTravel2.Config {
         private void DisplayReset() {
             WindowSizeSettingButtonInit();
             AnotherCheckButtonInit();
-            SetKeyTestInit();
+            SetKeyTextInit();
         }
 
         private void WindowSizeSettingButtonInit() {
@@ -57,7 +57,7 @@ namespace WitchTravel2.Config {
             BgmCheck.IsChecked = config.IsSoundPlay;
         }
 
-        private void SetKeyTestInit() {
+        private void SetKeyTextInit() {
             var config = ConfigData.Instance;
 
             UpKeyText.Text = config.UpKey.ToString();

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 using WitchTravel2.Resource;
-using EquipCategory = WitchTravel2.Resource.EquipData;
 
 namespace WitchTravel2.Game
 {
@@ -81,9 +80,9 @@ namespace WitchTravel2.Game
             // used in the switches below.
             this.allSelectMenu = new Sprite[][]
             {
-                this.CreateSpriteMenu(EquipCategory.Weapon, BitmapResource.List.WeaponEquipIcon, 30),
-                this.CreateSpriteMenu(EquipCategory.Shot, BitmapResource.List.ShotEquipIcon, 90),
-                this.CreateSpriteMenu(EquipCategory.Bomb, BitmapResource.List.BombEquipIcon, 150)
+                this.CreateSpriteMenu(EquipData.Weapon, BitmapResource.List.WeaponEquipIcon, 30),
+                this.CreateSpriteMenu(EquipData.Shot, BitmapResource.List.ShotEquipIcon, 90),
+                this.CreateSpriteMenu(EquipData.Bomb, BitmapResource.List.BombEquipIcon, 150)
             };
             this.cursor = new Sprite(BitmapResource.List.Cursor);
             // The cursor is placed only after allSelectMenu exists, because its position is read
@@ -164,23 +163,23 @@ namespace WitchTravel2.Game
         {
             string message = null;
             ReadOnlyCollection<int> category = null;
-            EquipCategory equip = null;
+            EquipData equip = null;
 
             switch (this.TypeSelectMenuNum)
             {
                 case EquipChangeScene.weaponType:
-                    category = EquipCategory.Weapon;
+                    category = EquipData.Weapon;
                     break;
                 case EquipChangeScene.shotType:
-                    category = EquipCategory.Shot;
+                    category = EquipData.Shot;
                     break;
                 case EquipChangeScene.bombType:
-                    category = EquipCategory.Bomb;
+                    category = EquipData.Bomb;
                     break;
             }
             // Maps the cursor position to an equipment ID through the category list, then looks up
             // that ID's data.
-            equip = EquipCategory.Array[category[this.EquipSelectMenuNum]];
+            equip = EquipData.Array[category[this.EquipSelectMenuNum]];
             message = "　　名称　" + equip.Name + "\n";
             message += "　　分類　" + equip.Type + "\n\n";
             message += "　　特徴　" + equip.Message + "\n";
@@ -211,10 +210,10 @@ namespace WitchTravel2.Game
         {
             string str = null;
 
-            // id is used directly as an index into EquipCategory.Array, so player IDs must be
+            // id is used directly as an index into EquipData.Array, so player IDs must be
             // valid indices into it.
-            str = "・装備中の" + EquipCategory.Array[id].Type + "\n";
-            str = str + EquipCategory.Array[id].Name + "\n\n";
+            str = "・装備中の" + EquipData.Array[id].Type + "\n";
+            str = str + EquipData.Array[id].Name + "\n\n";
             return str;
         }
 
@@ -329,24 +328,24 @@ namespace WitchTravel2.Game
                 {
                     case weaponType:
                         // Locked entries are skipped, so the player can only equip unlocked gear.
-                        if (this.CheckEquip(EquipCategory.Weapon))
+                        if (this.CheckEquip(EquipData.Weapon))
                         {
                             MapObjectState.Player.Instance.WeaponID =
-                                this.GetEquipNum(EquipCategory.Weapon);
+                                this.GetEquipNum(EquipData.Weapon);
                         }
                         break;
                     case shotType:
-                        if (this.CheckEquip(EquipCategory.Shot))
+                        if (this.CheckEquip(EquipData.Shot))
                         {
                             MapObjectState.Player.Instance.ShotID =
-                                this.GetEquipNum(EquipCategory.Shot);
+                                this.GetEquipNum(EquipData.Shot);
                         }
                         break;
                     case bombType:
-                        if (this.CheckEquip(EquipCategory.Bomb))
+                        if (this.CheckEquip(EquipData.Bomb))
                         {
                             MapObjectState.Player.Instance.BombID =
-                                this.GetEquipNum(EquipCategory.Bomb);
+                                this.GetEquipNum(EquipData.Bomb);
                         }
                         break;
                 }

@@ -120,11 +120,11 @@ namespace WitchTravel2.Game
             {
                 // With a factor of 1.5, the client area becomes 675x675.
                 int formWidth = (int)(Program.Display.windowWidth * config.WindowSizePercent);
-                int formHight = (int)(Program.Display.windowHeight * config.WindowSizePercent);
+                int formHeight = (int)(Program.Display.windowHeight * config.WindowSizePercent);
                 Form form = new Form();
                 form.Text = Program.name;
                 form.Icon = System.Drawing.Icon.ExtractAssociatedIcon(typeof(Program).Assembly.Location);
-                form.ClientSize = new System.Drawing.Size(formWidth, formHight);
+                form.ClientSize = new System.Drawing.Size(formWidth, formHeight);
                 form.FormBorderStyle = FormBorderStyle.FixedSingle;
                 form.MaximizeBox = false;
                 return form;

@@ -31,10 +31,10 @@ namespace WitchTravel2.Game
             readonly Rect[] playerVitalityView;
             public PlayerStateViewFrame()
             {
-                StageName = CreatStageName();
+                StageName = CreateStageName();
                 countMes = CreateCountMes();
                 lifeIcon = CreatePlayerLifeIcon();
-                lifeCount = CreatPlayerLifeCount();
+                lifeCount = CreatePlayerLifeCount();
                 weaponIcon = CreateWeaponIcon();
                 shotIcon = CreateShotIcon();
                 bombIcon = CreateBombIcon();
@@ -46,7 +46,7 @@ namespace WitchTravel2.Game
             /// Picks the stage list for the current level index, from 0 to 8. For index 8, the
             /// custom list, the name is left empty.
             /// </summary>
-            TextWriter CreatStageName()
+            TextWriter CreateStageName()
             {
                 var txt = new TextWriter();
                 System.Collections.ObjectModel.ReadOnlyCollection<int> list = null;
@@ -140,7 +140,7 @@ namespace WitchTravel2.Game
                 bm.Location = new Point(345, 427);
                 return bm;
             }
-            TextWriter CreatPlayerLifeCount()
+            TextWriter CreatePlayerLifeCount()
             {
                 var txt = new TextWriter();
                 txt.FontSize = 15;
@@ -251,11 +251,11 @@ namespace WitchTravel2.Game
                 var rt = new RenderTargetBitmap(area.MapWidth, area.MapHeight, 96, 96, PixelFormats.Default);
                 using (var dc = dw.RenderOpen())
                 {
-                    for (int bac1 = 0; bac1 < back.GetLength(0); bac1++)
+                    for (int datX = 0; datX < back.GetLength(0); datX++)
                     {
-                        for (int bac2 = 0; bac2 < back.GetLength(1); bac2++)
+                        for (int datY = 0; datY < back.GetLength(1); datY++)
                         {
-                            back[bac1, bac2].Draw(dc);
+                            back[datX, datY].Draw(dc);
                         }
                     }
                 }
@@ -652,8 +652,8 @@ namespace WitchTravel2.Game
                     playerStateView.StageName.Text = "ステージクリア";
                     break;
             }
-            var plar = MapObjectLayer.Player;
-            if (plar.BombLimit == 0)
+            var player = MapObjectLayer.Player;
+            if (player.BombLimit == 0)
             {
                 PlayData.Instance.StageClearBombLimitZero = true;
             }

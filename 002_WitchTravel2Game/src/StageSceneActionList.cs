@@ -81,7 +81,7 @@ namespace WitchTravel2.Game
 		/// </summary>
 		private abstract class ActionBase
 		{
-			private const int wallHitMax = 10;
+			private const int bloodCountMax = 10;
 
 			/// <summary>
 			/// ステージアクションの参照。
@@ -114,8 +114,8 @@ namespace WitchTravel2.Game
 				var blood = new Sprite(BitmapResource.List.Blood);
 
 				blood.Location = new Point(chara.X, chara.Y);
-				// At most wallHitMax (10) blood sprites are kept. The oldest is dropped first.
-				if (addTarget.Count > wallHitMax - 1)
+				// At most bloodCountMax (10) blood sprites are kept. The oldest is dropped first.
+				if (addTarget.Count > bloodCountMax - 1)
 				{
 					addTarget.RemoveAt(0);
 				}
@@ -3037,10 +3037,10 @@ namespace WitchTravel2.Game
 						if (bullet.Rect.IntersectsWith(enemyHitRect))
 						{
 							bool isNoRemove = false;
-							int boomerangID = EquipData.Shot[0];
+							int firstShotID = EquipData.Shot[0];
 
 							//ブーメランは消えない！！
-							if (bullet.DataID == EquipData.List.MetalBoomerang - boomerangID || bullet.DataID == EquipData.List.KillerVoice - boomerangID)
+							if (bullet.DataID == EquipData.List.MetalBoomerang - firstShotID || bullet.DataID == EquipData.List.KillerVoice - firstShotID)
 							{
 								// These shot kinds are not consumed when blocked by a guard.
 								isNoRemove = true;
@@ -4427,23 +4427,23 @@ namespace WitchTravel2.Game
 				for (int i = 0; i < shotAry.Count; i++)
 				{
 					var shot = shotAry[i];
-					var enemyID = BitmapResource.List.EnemyShots;
+					var enemyShots = BitmapResource.List.EnemyShots;
 
 					shot.Pattern++;
 
 					// The enemy shot type is found from its sprite number.
-					if (shot.SpriteNum == enemyID[0]) EnemyShot0Action(shot);
-					else if (shot.SpriteNum == enemyID[1]) EnemyShot1Action(shot);
-					else if (shot.SpriteNum == enemyID[2]) EnemyShot2Action(shot);
-					else if (shot.SpriteNum == enemyID[3]) EnemyShot3Action(shot);
-					else if (shot.SpriteNum == enemyID[4]) EnemyShot4Action(shot);
+					if (shot.SpriteNum == enemyShots[0]) EnemyShot0Action(shot);
+					else if (shot.SpriteNum == enemyShots[1]) EnemyShot1Action(shot);
+					else if (shot.SpriteNum == enemyShots[2]) EnemyShot2Action(shot);
+					else if (shot.SpriteNum == enemyShots[3]) EnemyShot3Action(shot);
+					else if (shot.SpriteNum == enemyShots[4]) EnemyShot4Action(shot);
 
 					if (player.Rect.IntersectsWith(GetHitTestRect(shot.Rect)))
 					{
 						Top.charaAction.PlayerSetDamage(player);
 						// Type 2 survives hitting the player. It lives only 10 frames and does not
 						// move.
-						if (shot.SpriteNum != enemyID[2])
+						if (shot.SpriteNum != enemyShots[2])
 						{
 							shotAry.Remove(shot);
 						}

@@ -104,28 +104,28 @@ namespace WitchTravel2.Game
 				// custom branch.
 				if (level != StageSelectData.StageList.CustomStage)//自作レベルか
 				{
-					string clearTime = null;
+					string stageText = null;
 					// Stages that are not yet available show only question marks; available ones
 					// show a cleared or uncleared mark before the name.
 					if (StageClearData.Instance.CheckLevelAdbentStage(SelectLevelMenuNum, i))
 					{
 						if (StageClearData.Instance.Level[SelectLevelMenuNum][i])
 						{
-							clearTime = "○";
+							stageText = "○";
 						}
 						else
 						{
-							clearTime = "×";
+							stageText = "×";
 						}
 						// level[i] is an index into StageSelectData.Array, not the stage number
 						// within the level.
-						clearTime += "\u3000" + StageSelectData.Array[level[i]].StageName;
+						stageText += "\u3000" + StageSelectData.Array[level[i]].StageName;
 					}
 					else
 					{
-						clearTime = "？？？？？？";
+						stageText = "？？？？？？";
 					}
-					stageMenu.Text = clearTime;
+					stageMenu.Text = stageText;
 				}
 				else
 				{

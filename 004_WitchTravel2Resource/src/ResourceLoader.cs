@@ -81,7 +81,7 @@ namespace WitchTravel2.Resource
         internal static void DataLoad(int count, string dataName, Action<int, string[]> act)
         {
             using (var stream = LoadDataStream(dataDirectory, dataName))
-            using (var sr = CreateDataStreaReader(stream))
+            using (var sr = CreateDataStreamReader(stream))
             {
                 // The header line was already consumed, so i = 0 is the second line of the file.
                 // Exactly count lines are read.
@@ -103,7 +103,7 @@ namespace WitchTravel2.Resource
         internal static void MapDataLoad(int levelNum, string dataName, Action<string[]> act)
         {
             using (var stream = LoadMapDataStream(levelNum, mapDataDirectory, dataName))
-            using (var sr = CreateDataStreaReader(stream))
+            using (var sr = CreateDataStreamReader(stream))
             {
                 // Reads every remaining line after the header. Unlike DataLoad, act gets no row
                 // index.
@@ -180,7 +180,7 @@ namespace WitchTravel2.Resource
         /// </summary>
         /// <param name="stream">ストリーム</param>
         /// <returns>データのStreamReader</returns>
-        private static StreamReader CreateDataStreaReader(Stream stream)
+        private static StreamReader CreateDataStreamReader(Stream stream)
         {
             var sr = new StreamReader(stream, Encoding.Default);
             // Consumes the header line so both loaders start at the first data row. Disposing the
