@@ -179,8 +179,7 @@ namespace WitchTravel2.Game
         {
             // Index is not range-checked here; a value outside 0-23 throws
             // IndexOutOfRangeException.
-            bool data = this.data[index];
-            return data;
+            return this.data[index];
         }
     }
 }

@@ -117,8 +117,7 @@ namespace WitchTravel2.Game
 				var ary = BitmapResource.List.EnemyShots;
 				// The resource number from EnemyShots is passed as the ID, so DataID holds that
 				// number rather than an equipment ID.
-				Shot s = new Shot( ary[no] );
-				return s;
+				return new Shot( ary[no] );
 			}
 		}
 

@@ -161,9 +161,7 @@ namespace WitchTravel2.Game
         /// </summary>
         private void SetEquipNameMessageText()
         {
-            string message = null;
             ReadOnlyCollection<int> category = null;
-            EquipData equip = null;
 
             switch (this.TypeSelectMenuNum)
             {
@@ -179,8 +177,8 @@ namespace WitchTravel2.Game
             }
             // Maps the cursor position to an equipment ID through the category list, then looks up
             // that ID's data.
-            equip = EquipData.Array[category[this.EquipSelectMenuNum]];
-            message = "　　名称　" + equip.Name + "\n";
+            EquipData equip = EquipData.Array[category[this.EquipSelectMenuNum]];
+            string message = "　　名称　" + equip.Name + "\n";
             message += "　　分類　" + equip.Type + "\n\n";
             message += "　　特徴　" + equip.Message + "\n";
             message += "入手条件　" + equip.GetCondition + "\n";
@@ -193,9 +191,7 @@ namespace WitchTravel2.Game
         /// </summary>
         private void SetEquipListMessageText()
         {
-            string message = null;
-
-            message = this.GetEquipString(MapObjectState.Player.Instance.WeaponID);
+            string message = this.GetEquipString(MapObjectState.Player.Instance.WeaponID);
             message += this.GetEquipString(MapObjectState.Player.Instance.ShotID);
             message += this.GetEquipString(MapObjectState.Player.Instance.BombID);
 
@@ -208,11 +204,9 @@ namespace WitchTravel2.Game
         /// <param name="id">装備のID</param>
         private string GetEquipString(int id)
         {
-            string str = null;
-
             // id is used directly as an index into EquipData.Array, so player IDs must be
             // valid indices into it.
-            str = "・装備中の" + EquipData.Array[id].Type + "\n";
+            string str = "・装備中の" + EquipData.Array[id].Type + "\n";
             str = str + EquipData.Array[id].Name + "\n\n";
             return str;
         }

@@ -145,7 +145,6 @@ namespace WitchTravel2.Game
 		/// <returns>挑戦できるならtrue</returns>
 		private bool CheckLevel2AdventStage(int stageNum)
 		{
-			bool[] level2StageArray = Level[Level2];
 			switch (stageNum)
 			{
 				case 0:
@@ -168,7 +167,6 @@ namespace WitchTravel2.Game
 		/// <returns>挑戦できるならtrue</returns>
 		private bool CheckLevel3AdventStage(int stageNum)
 		{
-			bool[] level3StageArray = Level[Level3];
 			switch (stageNum)
 			{
 				case 0:
@@ -187,7 +185,6 @@ namespace WitchTravel2.Game
 		/// <returns>挑戦できるならtrue</returns>
 		private bool CheckLevel4AdventStage(int stageNum)
 		{
-			bool[] level4StageArray = Level[Level4];
 			switch (stageNum)
 			{
 				case 0:
@@ -206,7 +203,6 @@ namespace WitchTravel2.Game
 		/// <returns>挑戦できるならtrue</returns>
 		private bool CheckLevel5AdventStage(int stageNum)
 		{
-			bool[] level5StageArray = Level[Level5];
 			switch (stageNum)
 			{
 				case 0:
@@ -226,7 +222,6 @@ namespace WitchTravel2.Game
 		/// <returns>挑戦できるならtrue</returns>
 		private bool CheckLevel6AdventStage(int stageNum)
 		{
-			bool[] level6StageArray = Level[Level6];
 			switch (stageNum)
 			{
 				case 0:
@@ -317,8 +312,7 @@ namespace WitchTravel2.Game
 		{
 			bool[] levelStageArray = Level[levelNum];
 			// The boss is always the last stage of the level.
-			bool clear = levelStageArray[levelStageArray.Length - 1];
-			return clear;
+			return levelStageArray[levelStageArray.Length - 1];
 		}
 		/// <summary>初期化処理</summary>
 		private StageClearData()

@@ -29,7 +29,7 @@ namespace WitchTravel2.Game
 			// pick which stages to show.
 			levelMenu = CreateLevelMenu();
 			stageMenu = CreateStageMenu();
-			BGMPlayer.Instance.Play((int)BGMPlayer.BGMList.StageSelect);
+			BGMPlayer.Instance.Play(BGMPlayer.BGMList.StageSelect);
 		}
 
 		//画面描画処理
@@ -60,7 +60,6 @@ namespace WitchTravel2.Game
 		private TextWriter[] CreateStageMenu()
 		{
 			ReadOnlyCollection<int> level = null;	//どのレベルか
-			TextWriter[] write = null;	//出力
 			// Indices 0 to 7 are the numbered levels and 8 is the custom level, matching the wrap
 			// range of SelectLevelMenuNum; any other value would leave level null.
 			switch (SelectLevelMenuNum)
@@ -93,7 +92,7 @@ namespace WitchTravel2.Game
 					level = StageSelectData.StageList.CustomStage;
 					break;
 			}
-			write = new TextWriter[level.Count];
+			TextWriter[] write = new TextWriter[level.Count];	//出力
 			for (int i = 0; i < write.Length; i++)
 			{
 				TextWriter stageMenu = new TextWriter();

@@ -157,13 +157,12 @@ namespace WitchTravel2.Resource
         private static Stream LoadMapDataStream(int levelNum, string directory, string dataName)
         {
             var path = "";
-            var asm = assembly;
             // Only level 8 is read from the external directory. Every other number reads the
             // embedded resource.
             if (levelNum != StageSelectData.LevelList.CustomLevel)
             {
                 path = GetEmbedResourcePath(directory, dataName + ".csv");
-                return asm.GetManifestResourceStream(path);
+                return assembly.GetManifestResourceStream(path);
             }
             else
             {

@@ -371,19 +371,16 @@ namespace WitchTravel2.Resource
                 // The object layer is required, just like the wall layer.
                 if (mapObject.Attributes["name"].InnerText == "オブジェ")
                 {
-                    var objectNodeList = root.ChildNodes[3].ChildNodes;
+                    var objectNodeList = mapObject.ChildNodes;
                     for (int objNumber = 0; objNumber < objectNodeList.Count; objNumber++)
                     {
                         var objAttribute = objectNodeList[objNumber].Attributes;
-                        XmlNodeList childNodeList = null;
-                        string name = null;
-
                         var node = objectNodeList[objNumber];
 
-                        childNodeList = node.ChildNodes;
+                        XmlNodeList childNodeList = node.ChildNodes;
                         // The object's name attribute picks its kind. childNodeList holds its
                         // property elements, which only doors, enemies and traps use.
-                        name = node.Attributes["name"].InnerText;
+                        string name = node.Attributes["name"].InnerText;
 
                         // Objects are appended to their lists in file order, so each list's
                         // indexes follow the order of the object layer.

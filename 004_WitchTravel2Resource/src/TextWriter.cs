@@ -52,14 +52,11 @@ namespace WitchTravel2.Resource
         private FormattedText CreateText()
         {
             // The font is loaded once, in a static field, and shared by all instances.
-            CultureInfo formatLocal = CultureInfo.CurrentCulture;
-            Typeface typeface = useFont;
-
             return new FormattedText(
                 this.Text,
-                formatLocal,
+                CultureInfo.CurrentCulture,
                 System.Windows.FlowDirection.LeftToRight,
-                typeface,
+                useFont,
                 this.FontSize,
                 this.Brush
                 );
