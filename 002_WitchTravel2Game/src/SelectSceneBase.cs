@@ -92,7 +92,7 @@ namespace WitchTravel2.Game
             {
                 // Clamped at 0 so the per-frame decrement cannot go negative and block input
                 // through the "== 0" check.
-                if (value < 0) value = 0;
+                if (value < MoveKeyWaitMin) value = MoveKeyWaitMin;
                 base.MoveKeyWait = value;
             }
         }

@@ -149,7 +149,7 @@ namespace WitchTravel2.Game
             }
             set
             {
-                if (value < 0) value = 0;
+                if (value < TitleScene.moveKeyWaitMin) value = TitleScene.moveKeyWaitMin;
                 base.MoveKeyWait = value;
             }
         }
