@@ -40,7 +40,7 @@ namespace WitchTravel2.Game
             bool[] array = this.data;
             for (int index = 0; index < array.Length; ++index)
             {
-                bool flag;
+                bool unlocked;
                 // Indices 0, 10 and 18 match normalWeapon, normalShot and normalBomb, so each
                 // category always has one item to equip.
                 switch (index)
@@ -48,13 +48,13 @@ namespace WitchTravel2.Game
                     case normalWeapon:
                     case normalShot:
                     case normalBomb:
-                        flag = true;
+                        unlocked = true;
                         break;
                     default:
-                        flag = false;
+                        unlocked = false;
                         break;
                 }
-                array[index] = flag;
+                array[index] = unlocked;
             }
         }
 

@@ -813,8 +813,8 @@ namespace WitchTravel2.Game
 			//プレイヤーが死んだ時の動作。
 			private void PlayerDeaded()
 			{
-				var sceneTop = Top.scene;
-				var player = sceneTop.MapObjectLayer.Player;
+				var scene = Top.scene;
+				var player = scene.MapObjectLayer.Player;
 				player.ShowNumber = 5;
 				// One life is spent per death. Any lives left give a miss restart, and none gives
 				// game over.
@@ -822,11 +822,11 @@ namespace WitchTravel2.Game
 
 				if (player.LifeCount > 0)
 				{
-					sceneTop.OnStageEndFlag(StageScene.StagePlayState.Miss);
+					scene.OnStageEndFlag(StageScene.StagePlayState.Miss);
 				}
 				else
 				{
-					sceneTop.OnStageEndFlag(StageScene.StagePlayState.GameOver);
+					scene.OnStageEndFlag(StageScene.StagePlayState.GameOver);
 				}
 			}
 
@@ -879,15 +879,15 @@ namespace WitchTravel2.Game
 			/// </summary>
 			private void PlayerWalk()
 			{
-				var top = Top.scene;
-				var player = top.MapObjectLayer.Player;
+				var scene = Top.scene;
+				var player = scene.MapObjectLayer.Player;
 
-				if (top.CheckKeyPress(Scene.UseKey.LeftKey) != Scene.KeyPressState.NoPress)
+				if (scene.CheckKeyPress(Scene.UseKey.LeftKey) != Scene.KeyPressState.NoPress)
 				{
 					player.Direction = Sprite.SpriteDirection.Left;
 					WalkSetMove(player, 3.0);
 				}
-				else if (top.CheckKeyPress(Scene.UseKey.RightKey) != Scene.KeyPressState.NoPress)
+				else if (scene.CheckKeyPress(Scene.UseKey.RightKey) != Scene.KeyPressState.NoPress)
 				{
 					player.Direction = Sprite.SpriteDirection.Right;
 					WalkSetMove(player, 3.0);
@@ -899,12 +899,12 @@ namespace WitchTravel2.Game
 			/// </summary>
 			private void PlayerUpKeyAction()
 			{
-				var top = Top.scene;
-				var player = top.MapObjectLayer.Player;
+				var scene = Top.scene;
+				var player = scene.MapObjectLayer.Player;
 
 				// The up key is context dependent. A goal door has priority over an area door, and
 				// jumping happens only when neither is touched.
-				if (top.CheckKeyPress(Scene.UseKey.UpKey) == Scene.KeyPressState.OkayPress)
+				if (scene.CheckKeyPress(Scene.UseKey.UpKey) == Scene.KeyPressState.OkayPress)
 				{
 					//扉に触れていたら次の面へ。
 					if (PlayerInGoal(player)) return;
@@ -919,8 +919,8 @@ namespace WitchTravel2.Game
 			//プレイヤーがゴールに入った時の処理。
 			private bool PlayerInGoal(MapObjectState.Player player)
 			{
-				var top = Top.scene;
-				var goals = top.MapObjectLayer.Goal;
+				var scene = Top.scene;
+				var goals = scene.MapObjectLayer.Goal;
 
 				//マップ上のドアと当たっていたら次の面へ。
 				for (int i = 0; i < goals.Count; i++)
@@ -930,7 +930,7 @@ namespace WitchTravel2.Game
 					//プレイヤーの矩形がドアの矩形とあたっていたら。
 					if (doorRect.IntersectsWith(player.Rect))
 					{
-						top.OnStageEndFlag(StageScene.StagePlayState.StageClear);
+						scene.OnStageEndFlag(StageScene.StagePlayState.StageClear);
 						return true;
 					}
 				}
@@ -940,8 +940,8 @@ namespace WitchTravel2.Game
 			//プレイヤーが次のエリアの扉に入った時の処理。
 			private bool PlayerInNextArea(MapObjectState.Player player)
 			{
-				var top = Top.scene;
-				var doors = top.MapObjectLayer.Door;
+				var scene = Top.scene;
+				var doors = scene.MapObjectLayer.Door;
 				var areaDataAry = StageData.Instance.AreaDataList;
 
 				//マップ上のドアと当たっていたら次の面へ。
@@ -959,14 +959,14 @@ namespace WitchTravel2.Game
 						//エリアの中のプレイヤースタート地点のリストのリード。
 						var startList = areaObj.PlayerStartPoint;
 						//プレイヤースタート地点の中のx,y等の座標。
-						var startPoint = (StageData.PointObject)startList[start];
+						var startPoint = startList[start];
 
 						// The area number and position are written before the new scene is built,
 						// because that scene loads from the player's state.
 						player.NowAreaNumber = door.NextAreaNumber;
 						player.Point = new Point(startPoint.X, startPoint.Y);
 
-						top.Display.Scene = new StageScene(false);
+						scene.Display.Scene = new StageScene(false);
 						return true;
 					}
 				}
@@ -1082,9 +1082,9 @@ namespace WitchTravel2.Game
 			//追加したらTrue。どれも使ってないFalseを返す。
 			private bool PlayerAddAttack(MapObjectState.Player player)
 			{
-				var top = Top.scene;
+				var scene = Top.scene;
 				//決定キーが押されていたら。
-				if (top.CheckKeyPress(Scene.UseKey.OkayKey) == Scene.KeyPressState.OkayPress)
+				if (scene.CheckKeyPress(Scene.UseKey.OkayKey) == Scene.KeyPressState.OkayPress)
 				{
 					Top.isPlayerAttack = true;
 					PlayerAddWeapon(player);
@@ -1094,7 +1094,7 @@ namespace WitchTravel2.Game
 				}
 
 				//取り消しキーが押されていたら。
-				else if (top.CheckKeyPress(Scene.UseKey.CancelKey) == Scene.KeyPressState.OkayPress)
+				else if (scene.CheckKeyPress(Scene.UseKey.CancelKey) == Scene.KeyPressState.OkayPress)
 				{
 					Top.isPlayerAttack = true;
 					// The shot and bomb paths report whether anything was actually fired.
@@ -1102,7 +1102,7 @@ namespace WitchTravel2.Game
 				}
 
 				//ボムキーが押されていたら。
-				else if (top.CheckKeyPress(Scene.UseKey.BombShotKey) == Scene.KeyPressState.OkayPress)
+				else if (scene.CheckKeyPress(Scene.UseKey.BombShotKey) == Scene.KeyPressState.OkayPress)
 				{
 					Top.isPlayerAttack = true;
 					return PlayerAddBomb(player);
@@ -1288,20 +1288,20 @@ namespace WitchTravel2.Game
 			private void PlayerAddCrossShot(MapObjectState.Player player)
 			{
 				var crossShot = AttackObjectState.Shot.CreatePlayerShot(player, 0);
-				var top = Top.scene;
-				var shotAry = top.MapObjectLayer.PlayerShot;
+				var scene = Top.scene;
+				var shotAry = scene.MapObjectLayer.PlayerShot;
 
 				crossShot.Direction = player.Direction;
 
 				//クロスショットはそれぞれの方向にショットを追加する。
-				if (top.CheckKeyPress(Scene.UseKey.UpKey) != Scene.KeyPressState.NoPress)
+				if (scene.CheckKeyPress(Scene.UseKey.UpKey) != Scene.KeyPressState.NoPress)
 				{
 					// The cross shot aims up (No 1) or down (No 2) while those keys are held.
 					// Otherwise it fires forward.
 					crossShot.No = 1;
 					crossShot.Point = new Point(player.X, player.Rect.Top - player.Rect.Height);
 				}
-				else if (top.CheckKeyPress(Scene.UseKey.DownKey) != Scene.KeyPressState.NoPress)
+				else if (scene.CheckKeyPress(Scene.UseKey.DownKey) != Scene.KeyPressState.NoPress)
 				{
 					crossShot.No = 2;
 					crossShot.Point = new Point(player.X, player.Rect.Bottom);
@@ -3378,9 +3378,9 @@ namespace WitchTravel2.Game
 			/// </summary>
 			internal override void Loop()
 			{
-				var top = Top.scene;
-				var area = top.AreaLayer;
-				var traps = top.MapObjectLayer.Trap;
+				var scene = Top.scene;
+				var area = scene.AreaLayer;
+				var traps = scene.MapObjectLayer.Trap;
 
 				// トラップループ。
 				for (int i = 0; i < traps.Count; i++)
@@ -3466,9 +3466,9 @@ namespace WitchTravel2.Game
 			//マップ外に出たら削除チェック。
 			private void TrapDeleteCheck(MapObjectState.Trap trap)
 			{
-				var top = Top.scene;
-				var area = top.AreaLayer;
-				var traps = top.MapObjectLayer.Trap;
+				var scene = Top.scene;
+				var area = scene.AreaLayer;
+				var traps = scene.MapObjectLayer.Trap;
 
 				double nLeftLimit = -1 * trap.Rect.Width;			//左の移動制限。
 				double nTopLimit = -1 * trap.Rect.Height;			//上の移動制限。
