@@ -583,15 +583,15 @@ namespace WitchTravel2.Game
             }
             else
             {
-                var vx = 0;
-                var vxx = AreaLayer.Width - displayWidth;
+                var minViewX = 0;
+                var maxViewX = AreaLayer.Width - displayWidth;
                 if (play.X < 200)
                 {
-                    ViewPoint.X = vx * -1;
+                    ViewPoint.X = minViewX * -1;
                 }
-                else if (play.X > vxx)
+                else if (play.X > maxViewX)
                 {
-                    ViewPoint.X = vxx * -1;
+                    ViewPoint.X = maxViewX * -1;
                 }
             }
         }
@@ -609,15 +609,15 @@ namespace WitchTravel2.Game
             }
             else
             {
-                var vy = 0;
-                var vyy = AreaLayer.Height - displayHeight;
+                var minViewY = 0;
+                var maxViewY = AreaLayer.Height - displayHeight;
                 if (play.Y < 200)
                 {
-                    ViewPoint.Y = vy * -1;
+                    ViewPoint.Y = minViewY * -1;
                 }
-                else if (play.Y > vyy)
+                else if (play.Y > maxViewY)
                 {
-                    ViewPoint.Y = vyy * -1;
+                    ViewPoint.Y = maxViewY * -1;
                 }
             }
         }
